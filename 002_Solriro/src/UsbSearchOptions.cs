@@ -1,0 +1,11 @@
+namespace Solriro.Commands
+{
+    public class UsbSearchOptions
+	{
+		public UsbSearchOptions()
+		{
+            
+		}
+
+	}
+}

@@ -1,0 +1,11 @@
+namespace SF4D
+{
+    //对话框结果枚举类
+    public enum DialogResult
+    {
+        Non,
+        OK,
+        Cancel,
+        Close
+    }
+}

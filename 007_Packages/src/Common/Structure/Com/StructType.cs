@@ -1,0 +1,15 @@
+namespace Structure.Com
+{
+    /// <summary>
+    /// 構造体の種別
+    /// </summary>
+    public enum StructType
+    {
+        /// <summary>構造体なし</summary>
+        Non,
+        /// <summary>窓情報</summary>
+        Window,
+        /// <summary>信号パターン</summary>
+        Thread
+    };
+}

@@ -1,0 +1,120 @@
+using System;
+
+namespace Structure.Com
+{
+	[Serializable]
+	public class Struct0x11 : BaseStruct
+	{
+		#region 定数
+
+		public const byte CODE = 0x11;	// シリアル設定
+
+		#endregion
+
+		#region コンストラクタ
+
+		public Struct0x11()
+		{
+			Code = CODE;
+		}
+
+		#endregion
+
+		#region ブロック1プロパティ
+
+		/// <summary>シリアルNO. </summary>
+		public string SerialNo { get; set; }
+
+
+		#endregion
+
+		#region 共通プロパティ
+
+		#endregion
+
+		#region ブロック1定数
+
+		private enum Block1Size
+		{
+			SerialNo	= 6
+		}
+
+		#endregion
+
+		#region メソッド
+
+		/// <summary>
+		/// 共通データを展開し、構造体にセットする
+		/// </summary>
+		/// <param name="data">共通データ</param>
+		public override void SetData( byte[] data )
+		{
+			SetData( data, BlockNumber );
+		}
+
+		/// <summary>
+		/// 共通データを展開し、構造体にセットする
+		/// </summary>
+		/// <param name="data">共通データ</param>
+		/// <param name="blockNumber">ブロック番号</param>
+		public override void SetData( byte[] data, byte blockNumber )
+		{
+			int offset = 0;
+
+			switch( blockNumber )
+			{
+				case 1:
+					SerialNo	= Common.Util.ConvertUtil.ByteToStr( data, offset, (int)Block1Size.SerialNo );
+					offset += (int)Block1Size.SerialNo;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// 共通データ作成
+		/// </summary>
+		/// <returns>共通データ</returns>
+		public override byte[] GetData()
+		{
+			return GetData( BlockNumber );
+		}
+
+		/// <summary>
+		/// 共通データ作成
+		/// </summary>
+		/// <param name="blockNumber">ブロック番号</param>
+		/// <returns>共通データ</returns>
+		public override byte[] GetData( byte blockNumber )
+		{
+			int offset = 0;
+			byte[] result = new byte[54];
+			byte[] temp;
+
+			switch( blockNumber )
+			{
+				case 1:
+					temp = Common.Util.ConvertUtil.StrToByte( this.SerialNo, (int)Block1Size.SerialNo );
+					Buffer.BlockCopy( temp, 0, result, offset, (int)Block1Size.SerialNo );
+					offset += ( (int)Block1Size.SerialNo	);
+					break;
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// 自インスタンス生成
+		/// </summary>
+		/// <returns>自インスタンス</returns>
+		public override BaseStruct CreateInstance()
+		{
+			return new Struct0x11();
+		}
+
+		#endregion
+
+		#region 各クラス固有のメソッド
+
+		#endregion
+	}
+}

@@ -1,0 +1,128 @@
+using System;
+
+namespace Structure.Com
+{
+	/// <summary>
+	/// 設置調整完了等の状態表示用
+	/// </summary>
+	[Serializable]
+	public class Struct0x40 : BaseStruct
+	{
+		#region 定数
+
+		public const byte CODE = 0x40;	// 設置調整完了等の状態表示用
+
+		#endregion
+
+		#region コンストラクタ
+
+		public Struct0x40()
+		{
+			Code = CODE;
+		}
+
+		#endregion
+
+		#region ブロック1プロパティ
+
+		/// <summary>AUX出力状態</summary>
+		public byte AuxStatus { get; set; }
+	
+		/// <summary>表示灯出力状態</summary>
+		public byte LampStatus { get; set; }
+
+		#endregion
+
+		#region 共通プロパティ
+
+		#endregion
+
+		#region ブロック1定数
+
+		private enum Block1Size
+		{
+			AuxStatus		= 1,	// AUX出力状態
+			LampStatus		= 1		// 表示灯出力状態
+		}
+
+		#endregion
+
+		#region メソッド
+
+		/// <summary>
+		/// 共通データを展開し、構造体にセットする
+		/// </summary>
+		/// <param name="data">共通データ</param>
+		public override void SetData( byte[] data )
+		{
+			SetData( data, BlockNumber );
+		}
+
+		/// <summary>
+		/// 共通データを展開し、構造体にセットする
+		/// </summary>
+		/// <param name="data">共通データ</param>
+		/// <param name="blockNumber">ブロック番号</param>
+		public override void SetData( byte[] data, byte blockNumber )
+		{
+			int offset = 0;
+
+			switch( blockNumber )
+			{
+				case 1:
+					AuxStatus		= data[offset];
+					offset++;
+					LampStatus		= data[offset];
+					offset++;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// 共通データ作成
+		/// </summary>
+		/// <returns>共通データ</returns>
+		public override byte[] GetData()
+		{
+			return GetData( BlockNumber );
+		}
+
+		/// <summary>
+		/// 共通データ作成
+		/// </summary>
+		/// <param name="blockNumber">ブロック番号</param>
+		/// <returns>共通データ</returns>
+		public override byte[] GetData( byte blockNumber )
+		{
+			int offset = 0;
+			byte[] result = new byte[54];
+			
+			switch( blockNumber )
+			{
+				case 1:
+					result[offset] = AuxStatus;
+					offset++;
+					result[offset] = LampStatus;
+					offset++;
+					break;
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// 自インスタンス生成
+		/// </summary>
+		/// <returns>自インスタンス</returns>
+		public override BaseStruct CreateInstance()
+		{
+			return new Struct0x40();
+		}
+
+		#endregion
+
+		#region 各クラス固有のメソッド
+
+		#endregion
+	}
+}
