@@ -227,10 +227,10 @@ namespace Solriro.Commands
             EthernetCommon.ConvMacAddr(macAddress, ref macAddr);
             wdCommand.macAddress = macAddr;
             byte[] un = null;
-            EthernetCommon.ConvMacAddr(unitName, ref un);
+            un = EthernetCommon.GetBytes(unitName);
             wdCommand.unitName = un;
             byte[] pw = null;
-            EthernetCommon.ConvMacAddr(password, ref pw);
+            pw = EthernetCommon.GetBytes(password);
             wdCommand.password = pw;
             wdCommand.dhcp = dhcp;
             wdCommand.ipAddress = EthernetCommon.SwapUS32(EthernetCommon.ConvIp(ipAddress));

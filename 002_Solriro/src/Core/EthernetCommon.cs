@@ -12,6 +12,14 @@ namespace Solriro.Commands
         public const string MAC_BLOADCAST = "FF:FF:FF:FF:FF:FF";
 
         /// <summary>
+        /// Shift-JIS を使えるようにコードページのエンコーディングを登録する (.NET では既定で未登録)
+        /// </summary>
+        static EthernetCommon()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
+        /// <summary>
         /// IPアドレス文字列を符号なし32ビット値に変換
         /// </summary>
         /// <param name="strip">IPv4形式の文字列</param>
@@ -91,7 +99,7 @@ namespace Solriro.Commands
             return string.Format("{0:X2}:{1:X2}:{2:X2}:{3:X2}:{4:X2}:{5:X2}", mac[0], mac[1], mac[2], mac[3], mac[4], mac[5]);
         }
 
-        public static int ConvMacAddr(string MacAddress, ref byte[] data, int offset)
+        public static int ConvMacAddr(string MacAddress, ref byte[] data, int offset = 0)
         {
             byte[] bytes = new byte[6];
             for (int i = 0; i < 6; i++)

@@ -2,10 +2,7 @@ namespace Solriro.Devices
 {
     using System;
     using System.Runtime.Serialization;
-    using System.Windows.Forms;
     using Solriro.Drivers;
-    using Solriro.Util;
-    using Solriro.Serial;
     using Microsoft.Win32;
     using System.Security.Permissions;
 

@@ -51,7 +51,7 @@ namespace Solriro.Drivers
             }
             try
             {
-                tcp = new TcpClient(dev.EthernetOptions.IpAddress, (int)dev.EthernetOptions.Port1);
+                tcp = new TcpClient(dev.ConnectionInfo.Ethernet.IpAddress, (int)dev.ConnectionInfo.Ethernet.Port1);
                 networkStream = tcp.GetStream();
             }
             catch (System.Exception)
@@ -66,6 +66,7 @@ namespace Solriro.Drivers
             if (networkStream != null)
             {
                 networkStream.Close();
+                networkStream = null;
             }
         }
 
@@ -100,6 +101,7 @@ namespace Solriro.Drivers
         {
             string cmd = (string)command;
             cmd += NewLine;
+            responseStatus = ResponseStatus.Recieving;
             networkStream.Write(Encoding.ASCII.GetBytes(cmd), 0, Encoding.ASCII.GetBytes(cmd).Length);
 
             networkStream.ReadTimeout = 1000;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
 
@@ -9,10 +8,18 @@ using System.Reflection;
 
 namespace Solriro.Devices {
     public class DeviceMockManager {
-        private static string mock_Path = Path.GetDirectoryName(
-            Assembly.GetExecutingAssembly().Location) + @"\MockDevs\";
+        private static string mock_Path = Path.Combine(Path.GetDirectoryName(
+            Assembly.GetExecutingAssembly().Location), "MockDevs") + Path.DirectorySeparatorChar;
         private static Dictionary<string, Device> webMockDic = new Dictionary<string, Device>();
         private static IList<Device> mocks = new List<Device>();
+
+        /// <summary>
+        /// モックデバイスを保存するフォルダ (既定は実行ファイルと同じ場所の MockDevs)
+        /// </summary>
+        public static string MockPath {
+            get { return mock_Path; }
+            set { mock_Path = value.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar; }
+        }
 
         public static IList<Device> GetMockDevices() {
             return DeviceMockManager.mocks;
@@ -41,10 +48,10 @@ namespace Solriro.Devices {
             Device device = null;
             // ファイル読み込みストリーム作成
             using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read)) {
-                // バイナリフォーマッター作成
-                BinaryFormatter f = new BinaryFormatter();
+                // シリアライザー作成
+                DataContractSerializer f = new DataContractSerializer(typeof(Device));
                 try {
-                    device = (Device)f.Deserialize(fs);
+                    device = (Device)f.ReadObject(fs);
                     device.MockReflesh();
                 }
                 catch (SerializationException) { }
@@ -59,10 +66,10 @@ namespace Solriro.Devices {
             // ファイル書き込みストリーム作成
             using (FileStream fs = new FileStream(mock_Path + dev.DeviceId.CodeString + ".bin", 
                 FileMode.Create, FileAccess.Write)) {
-                // バイナリフォーマッター作成
-                BinaryFormatter f = new BinaryFormatter();
+                // シリアライザー作成
+                DataContractSerializer f = new DataContractSerializer(typeof(Device));
                 // メモリ上のシリアライズしたい変数をファイルにシリアライズ
-                f.Serialize(fs, dev);
+                f.WriteObject(fs, dev);
             }
         }
 
