@@ -18,7 +18,7 @@ namespace SolveRex
 
         public static readonly DependencyProperty IsSelectedProperty =
             DependencyProperty.Register("IsSelected", typeof(bool),
-            typeof(CustomMenuItem), new PropertyMetadata(null));
+            typeof(CustomMenuItem), new PropertyMetadata(false));
 
         public bool IsSelected
         {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Solriro;
 using System.Globalization;
 using System.Windows.Media.Animation;
 
