@@ -45,46 +45,20 @@ namespace Common.Xml.Cable
         /// </summary>
         public static void Read()
         {
-            CableGroups = new List<CableGroup>();
-            CableSettings = new List<CableSetting>();
+            // 読み終えてから差し替える（読込み中も他のスレッドが前の一覧を参照できるように）
+            List<CableGroup> groups = new List<CableGroup>();
+            List<CableSetting> settings = new List<CableSetting>();
 
             string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", FILE_NAME);
-            if (!System.IO.File.Exists(path))
+            if (System.IO.File.Exists(path))
             {
-                return;
+                XElement root = XDocument.Load(path).Root;
+                groups = root.Elements("Group").Select(ToCableGroup).ToList();
+                settings = root.Elements("Cable").Select(ToCableSetting).ToList();
             }
 
-            XElement root = XDocument.Load(path).Root;
-            foreach (XElement group in root.Elements("Group"))
-            {
-                CableGroups.Add(new CableGroup
-                {
-                    Name = (string)group.Attribute("Name"),
-                    CableIds = group.Elements("CableId").Select(id => (int)id).ToList(),
-                });
-            }
-            foreach (XElement cable in root.Elements("Cable"))
-            {
-                CableSettings.Add(new CableSetting
-                {
-                    No = (int)cable.Attribute("No"),
-                    Name = (string)cable.Attribute("Name"),
-                    Description = (string)cable.Attribute("Description"),
-                    Polarity = Enum.Parse<CableSetting.OutputPolaritySet>((string)cable.Attribute("Polarity")),
-                    Synchro = (int)cable.Attribute("Synchro"),
-                    ProjectorCableCoreNum = (int)cable.Attribute("ProjectorCableCoreNum"),
-                    ReceiverCableCoreNum = (int)cable.Attribute("ReceiverCableCoreNum"),
-                    ProjectorLamp = (int)cable.Attribute("ProjectorLamp"),
-                    ReceiverLamp = (int)cable.Attribute("ReceiverLamp"),
-                    MutingEnabled = (bool)cable.Attribute("MutingEnabled"),
-                    InterLockEnabled = (bool)cable.Attribute("InterLockEnabled"),
-                    EdmEnabled = (bool)cable.Attribute("EdmEnabled"),
-                    ProjectorWireSettings = cable.Elements("ProjectorWire").Select(ToWireSetting).ToList(),
-                    ReceiverWireSettings = cable.Elements("ReceiverWire").Select(ToWireSetting).ToList(),
-                    ProjectorAuxOutputs = cable.Elements("ProjectorAux").Select(ToAuxOutput).ToList(),
-                    ReceiverAuxOutputs = cable.Elements("ReceiverAux").Select(ToAuxOutput).ToList(),
-                });
-            }
+            CableGroups = groups;
+            CableSettings = settings;
         }
 
         /// <summary>
@@ -95,6 +69,44 @@ namespace Common.Xml.Cable
         public static CableSetting GetCableSettingOf(int cableId)
         {
             return CableSettings.Find(cable => cable.No == cableId);
+        }
+
+        /// <summary>
+        /// ケーブルグループの要素をケーブルグループに変換します。
+        /// </summary>
+        private static CableGroup ToCableGroup(XElement group)
+        {
+            return new CableGroup
+            {
+                Name = (string)group.Attribute("Name"),
+                CableIds = group.Elements("CableId").Select(id => (int)id).ToList(),
+            };
+        }
+
+        /// <summary>
+        /// ケーブルの要素をケーブル設定に変換します。
+        /// </summary>
+        private static CableSetting ToCableSetting(XElement cable)
+        {
+            return new CableSetting
+            {
+                No = (int)cable.Attribute("No"),
+                Name = (string)cable.Attribute("Name"),
+                Description = (string)cable.Attribute("Description"),
+                Polarity = Enum.Parse<CableSetting.OutputPolaritySet>((string)cable.Attribute("Polarity")),
+                Synchro = (int)cable.Attribute("Synchro"),
+                ProjectorCableCoreNum = (int)cable.Attribute("ProjectorCableCoreNum"),
+                ReceiverCableCoreNum = (int)cable.Attribute("ReceiverCableCoreNum"),
+                ProjectorLamp = (int)cable.Attribute("ProjectorLamp"),
+                ReceiverLamp = (int)cable.Attribute("ReceiverLamp"),
+                MutingEnabled = (bool)cable.Attribute("MutingEnabled"),
+                InterLockEnabled = (bool)cable.Attribute("InterLockEnabled"),
+                EdmEnabled = (bool)cable.Attribute("EdmEnabled"),
+                ProjectorWireSettings = cable.Elements("ProjectorWire").Select(ToWireSetting).ToList(),
+                ReceiverWireSettings = cable.Elements("ReceiverWire").Select(ToWireSetting).ToList(),
+                ProjectorAuxOutputs = cable.Elements("ProjectorAux").Select(ToAuxOutput).ToList(),
+                ReceiverAuxOutputs = cable.Elements("ReceiverAux").Select(ToAuxOutput).ToList(),
+            };
         }
 
         /// <summary>
