@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Common.Xml;
 using Common.Xml.Soft;
 
 namespace Common.ReadOnlyXml.Config
@@ -65,10 +66,9 @@ namespace Common.ReadOnlyXml.Config
             List<SpSpec> newSpSpecs = new List<SpSpec>();
             List<VersionLimit> newVersionLimits = new List<VersionLimit>();
 
-            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", FILE_NAME);
-            if (System.IO.File.Exists(path))
+            XElement root = DataFile.LoadRoot(FILE_NAME);
+            if (root != null)
             {
-                XElement root = XDocument.Load(path).Root;
                 foreach (XElement element in root.Elements("Data"))
                 {
                     newData[(string)element.Attribute("Key")] = element.Value;

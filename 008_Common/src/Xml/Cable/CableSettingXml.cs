@@ -49,10 +49,9 @@ namespace Common.Xml.Cable
             List<CableGroup> groups = new List<CableGroup>();
             List<CableSetting> settings = new List<CableSetting>();
 
-            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", FILE_NAME);
-            if (System.IO.File.Exists(path))
+            XElement root = DataFile.LoadRoot(FILE_NAME);
+            if (root != null)
             {
-                XElement root = XDocument.Load(path).Root;
                 groups = root.Elements("Group").Select(ToCableGroup).ToList();
                 settings = root.Elements("Cable").Select(ToCableSetting).ToList();
             }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -37,10 +36,10 @@ namespace Common.Xml.Config
             // 読み終えてから差し替える（読込み中も他のスレッドが前の一覧を参照できるように）
             List<LightCurtainModel> newModels = new List<LightCurtainModel>();
 
-            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", FILE_NAME);
-            if (System.IO.File.Exists(path))
+            XElement root = DataFile.LoadRoot(FILE_NAME);
+            if (root != null)
             {
-                newModels = XDocument.Load(path).Root.Elements("Model").Select(model => new LightCurtainModel
+                newModels = root.Elements("Model").Select(model => new LightCurtainModel
                 {
                     SeriesName = (string)model.Attribute("Series"),
                     PitchType = (string)model.Attribute("Pitch"),

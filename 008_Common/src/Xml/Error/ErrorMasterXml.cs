@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -37,10 +36,10 @@ namespace Common.Xml.Error
             // 読み終えてから差し替える（読込み中も他のスレッドが前の一覧を参照できるように）
             List<ErrorMaster> newErrors = new List<ErrorMaster>();
 
-            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", FILE_NAME);
-            if (System.IO.File.Exists(path))
+            XElement root = DataFile.LoadRoot(FILE_NAME);
+            if (root != null)
             {
-                newErrors = XDocument.Load(path).Root.Elements("Error").Select(error => new ErrorMaster
+                newErrors = root.Elements("Error").Select(error => new ErrorMaster
                 {
                     Code = (string)error.Attribute("Code"),
                     Target = (string)error.Attribute("Target"),
