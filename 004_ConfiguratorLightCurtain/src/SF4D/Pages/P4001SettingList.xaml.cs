@@ -189,14 +189,14 @@ namespace SF4D.Pages
 
             SettingDataList.Add(new SettingListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00650,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00650,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
 
             SettingDataList.Add(new SettingListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00610,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00610,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -324,7 +324,7 @@ namespace SF4D.Pages
             //**********************************************************************
             SettingDataList.Add(new SettingListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00600,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00600,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -378,7 +378,7 @@ namespace SF4D.Pages
             //**********************************************************************
             SettingDataList.Add(new SettingListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00620,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00620,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -459,7 +459,7 @@ namespace SF4D.Pages
                 //**********************************************************************
                 SettingDataList.Add(new SettingListCommonData()
                 {
-                    SmallCategory = Resources.CM4001_00_20010 + (i + 1),
+                    SmallCategory = Common.Properties.Resources.CM4001_00_20010 + (i + 1),
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -480,7 +480,7 @@ namespace SF4D.Pages
                 //小項目行
                 SettingDataList.Add(new SettingListCommonData()
                 {
-                    SmallCategory =Resources.CM4001_00_00600,
+                    SmallCategory =Common.Properties.Resources.CM4001_00_00600,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -526,7 +526,7 @@ namespace SF4D.Pages
                 // 最大時間
                 if (mutingData.MutingMaxTime == 0xffff)
                 {
-                    valueName = Resources.CM4001_00_00920;
+                    valueName = Common.Properties.Resources.CM4001_00_00920;
                 }
                 else
                 {
@@ -703,7 +703,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 SettingDataList.Add(new SettingListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02011,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02011,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -759,7 +759,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 SettingDataList.Add(new SettingListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02012,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02012,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -886,7 +886,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 SettingDataList.Add(new SettingListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02000,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02000,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem,
                 });
@@ -1055,7 +1055,7 @@ namespace SF4D.Pages
             //************************************************************
             VerifyListData.Add(new VerifyListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00650,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00650,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -1063,7 +1063,7 @@ namespace SF4D.Pages
             //ケーブル
             VerifyListData.Add(new VerifyListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00610,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00610,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -1286,7 +1286,7 @@ namespace SF4D.Pages
             //************************************************************
             VerifyListData.Add(new VerifyListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00600,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00600,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -1350,7 +1350,7 @@ namespace SF4D.Pages
             //************************************************************
             VerifyListData.Add(new VerifyListCommonData()
             {
-                SmallCategory = Resources.CM4001_00_00620,
+                SmallCategory = Common.Properties.Resources.CM4001_00_00620,
                 BorderFlag = true,
                 TitleFlag = (int)TitleBackGround.minorItem
             });
@@ -1476,7 +1476,7 @@ namespace SF4D.Pages
                 //************************************************************
                 VerifyListData.Add(new VerifyListCommonData()
                 {
-                    SmallCategory = Resources.CM4001_00_20010 + (i + 1),
+                    SmallCategory = Common.Properties.Resources.CM4001_00_20010 + (i + 1),
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -1510,7 +1510,7 @@ namespace SF4D.Pages
                 //小項目行
                 VerifyListData.Add(new VerifyListCommonData()
                 {
-                    SmallCategory =  Resources.CM4001_00_00600,
+                    SmallCategory =  Common.Properties.Resources.CM4001_00_00600,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -1567,8 +1567,8 @@ namespace SF4D.Pages
                 });
 
                 // 最大時間
-                val1 = (mutingDataPlacer.MutingMaxTime == 0xffff) ? Resources.CM4001_00_00920 : mutingDataPlacer.MutingMaxTime.ToString();
-                val2 = (mutingDataOld.MutingMaxTime == 0xffff) ? Resources.CM4001_00_00920 : mutingDataOld.MutingMaxTime.ToString();
+                val1 = (mutingDataPlacer.MutingMaxTime == 0xffff) ? Common.Properties.Resources.CM4001_00_00920 : mutingDataPlacer.MutingMaxTime.ToString();
+                val2 = (mutingDataOld.MutingMaxTime == 0xffff) ? Common.Properties.Resources.CM4001_00_00920 : mutingDataOld.MutingMaxTime.ToString();
 
                 VerifyListData.Add(new VerifyListCommonData()
                 {
@@ -1847,7 +1847,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 VerifyListData.Add(new VerifyListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02011,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02011,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -1942,7 +1942,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 VerifyListData.Add(new VerifyListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02012,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02012,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -2212,7 +2212,7 @@ namespace SF4D.Pages
                 //------------------------------------------------
                 VerifyListData.Add(new VerifyListCommonData()
                 {
-                    SmallCategory = Resources.CM0000_00_02000,
+                    SmallCategory = Common.Properties.Resources.CM0000_00_02000,
                     BorderFlag = true,
                     TitleFlag = (int)TitleBackGround.minorItem
                 });
@@ -2558,43 +2558,43 @@ namespace SF4D.Pages
                     switch (contentName)
                     {
                         case "BreakWireDetection":
-                            return Resources.CM4001_00_00100;
+                            return Common.Properties.Resources.CM4001_00_00100;
 
                         case "MutingMode":
-                            return Resources.CM4001_00_00110;
+                            return Common.Properties.Resources.CM4001_00_00110;
 
                         case "TimeMarginMin":
-                            return Resources.CM4001_00_00120;
+                            return Common.Properties.Resources.CM4001_00_00120;
 
                         case "TimeMarginMax":
-                            return Resources.CM4001_00_00130;
+                            return Common.Properties.Resources.CM4001_00_00130;
 
                         case "MaximTime":
-                            return Resources.CM4001_00_00140;
+                            return Common.Properties.Resources.CM4001_00_00140;
 
                         case "OutputSetting":
-                            return Resources.CM4001_00_00141;
+                            return Common.Properties.Resources.CM4001_00_00141;
 
                         case "ExitOnlySetting":
-                            return Resources.CM4001_00_00150;
+                            return Common.Properties.Resources.CM4001_00_00150;
 
                         case "ExitOnlyTime":
-                            return Resources.CM4001_00_00160;
+                            return Common.Properties.Resources.CM4001_00_00160;
 
                         case "OverrideSetting":
-                            return Resources.CM4001_00_00170;
+                            return Common.Properties.Resources.CM4001_00_00170;
 
                         case "OverrideTime":
-                            return Resources.CM4001_00_00180;
+                            return Common.Properties.Resources.CM4001_00_00180;
 
                         case "InputOrder":
-                            return Resources.CM4001_00_00190;
+                            return Common.Properties.Resources.CM4001_00_00190;
 
                         case "MutingArea":
-                            return Resources.CM4001_00_00310;
+                            return Common.Properties.Resources.CM4001_00_00310;
 
                         case "AreaBtoA":
-                            return Resources.CM4001_00_00320;
+                            return Common.Properties.Resources.CM4001_00_00320;
 
                     }
                     break;
@@ -2604,39 +2604,39 @@ namespace SF4D.Pages
                     {
                         case "MutingMode":
                             //ケーブル
-                            return Resources.CM4001_00_00200;
+                            return Common.Properties.Resources.CM4001_00_00200;
 
                         case "Polarity":
                             //極性
-                            return Resources.CM4001_00_00210;
+                            return Common.Properties.Resources.CM4001_00_00210;
 
                         case "Synchro":
                             //光軸同期
-                            return Resources.CM4001_00_00220;
+                            return Common.Properties.Resources.CM4001_00_00220;
 
                         case "ProjectorAxis":
                             //投光器接続芯数
-                            return Resources.CM4001_00_00230;
+                            return Common.Properties.Resources.CM4001_00_00230;
 
                         case "ReceiverAxis":
                             //受光器接続芯数
-                            return Resources.CM4001_00_00240;
+                            return Common.Properties.Resources.CM4001_00_00240;
 
                         case "ProjectorAssist":
                             //投光補助出力
-                            return Resources.CM4001_00_00241;
+                            return Common.Properties.Resources.CM4001_00_00241;
 
                         case "ReceiverAssist":
                             //受光補助出力
-                            return Resources.CM4001_00_00242;
+                            return Common.Properties.Resources.CM4001_00_00242;
 
                         case "ProjectorGridFunctionCode":
                             //投光制御線
-                            return Resources.CM4001_00_00250;
+                            return Common.Properties.Resources.CM4001_00_00250;
 
                         case "ReceiverGridFunctionCode":
                             //受光制御線
-                            return Resources.CM4001_00_00260;
+                            return Common.Properties.Resources.CM4001_00_00260;
                     }
                     break;
                 case (int)(ConstUtil.TStruct.PatternSmallCategory.Interlock):
@@ -2645,10 +2645,10 @@ namespace SF4D.Pages
                     {
                         case "Lock":
                             //インターロック条件
-                            return Resources.CM4001_00_00271;
+                            return Common.Properties.Resources.CM4001_00_00271;
 
                         case "Set":
-                            return Resources.CM4001_00_00270;
+                            return Common.Properties.Resources.CM4001_00_00270;
                     }
                     break;
                 case (int)(ConstUtil.TStruct.PatternSmallCategory.Monitor):
@@ -2656,11 +2656,11 @@ namespace SF4D.Pages
                     switch (contentName)
                     {
                         case "SingleList":
-                            return Resources.CM4001_00_00280;
+                            return Common.Properties.Resources.CM4001_00_00280;
 
                         case "LagAllow":
                             //ラグ許容時間
-                            return Resources.CM4001_00_00290;
+                            return Common.Properties.Resources.CM4001_00_00290;
                     }
                     break;
                 case (int)(ConstUtil.TStruct.PatternSmallCategory.PartNo):
@@ -2669,7 +2669,7 @@ namespace SF4D.Pages
                     {
                         case "PartNo":
                             // パートNo.
-                            return Resources.CM4001_00_00300;
+                            return Common.Properties.Resources.CM4001_00_00300;
                     }
                     break;
                 case (int)(ConstUtil.TStruct.PatternSmallCategory.Blanking):
@@ -2677,33 +2677,33 @@ namespace SF4D.Pages
                     {
                         case "FixArea":
                             //固定ブランキングエリアの表示
-                            return Resources.CM4001_00_00330;
+                            return Common.Properties.Resources.CM4001_00_00330;
 
                         case "BeamBothEnds":
                             //浮動ブランキングの表示（両端）
-                            return Resources.CM4001_00_00340;
+                            return Common.Properties.Resources.CM4001_00_00340;
 
                         case "FloatingArea":
                             //浮動ブランキングエリアを表示
-                            return Resources.CM4001_00_00350;
+                            return Common.Properties.Resources.CM4001_00_00350;
 
                         case "MinBeamAxis":
                             // 最小
-                            return Resources.CM4001_00_00360;
+                            return Common.Properties.Resources.CM4001_00_00360;
 
                         case "MaxBeamAxis":
                             // 最大
-                            return Resources.CM4001_00_00370;
+                            return Common.Properties.Resources.CM4001_00_00370;
 
                         case "Mode":
                             // モード
-                            return Resources.CM4001_00_00380;
+                            return Common.Properties.Resources.CM4001_00_00380;
 
                            
                     }
                     break;
                 case (int)(ConstUtil.TStruct.PatternSmallCategory.Lamp):
-                    return Resources.CM4001_00_00392;
+                    return Common.Properties.Resources.CM4001_00_00392;
             }
             throw new Exception();
         }
@@ -2729,23 +2729,23 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // スポット
-                                    rtnName = Resources.CM4001_00_00400;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00400;
                                     break;
                                 case "1":
                                     // A⇒B
-                                    rtnName = Resources.CM4001_00_00410;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00410;
                                     break;
                                 case "2":
                                     // B⇒A
-                                    rtnName = Resources.CM4001_00_00420;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00420;
                                     break;
                                 case "3":
                                     // A⇒B及びB⇒A
-                                    rtnName = Resources.CM4001_00_00430;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00430;
                                     break;
                                 case "4":
                                     // A⇒B⇒A
-                                    rtnName = Resources.CM4001_00_00440;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00440;
                                     break;
                             }
                             break;
@@ -2756,15 +2756,15 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     //入力順制限　OFF
-                                    rtnName = Resources.CM4001_00_00450;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00450;
                                     break;
                                 case "1":
                                     //入力順制限　ある
-                                    rtnName = Resources.CM4001_00_00460;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00460;
                                     break;
                                 case "2":
                                     //入力順制限　なし　（AかつＢが入力）
-                                    rtnName = Resources.CM4001_00_00470;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00470;
                                     break;
                             }
                             break;
@@ -2775,11 +2775,11 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     //有効
-                                    rtnName = Resources.CM4001_00_00480;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00480;
                                     break;
                                 case "1":
                                     //無効
-                                    rtnName = Resources.CM4001_00_00490;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00490;
                                     break;
                             }
                             break;
@@ -2794,11 +2794,11 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // 有効
-                                    rtnName = Resources.CM4001_00_00500;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00500;
                                     break;
                                 case "1":
                                     // 無効
-                                    rtnName = Resources.CM4001_00_00510;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00510;
                                     break;
                             }
                             break;
@@ -2813,15 +2813,15 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // 無し
-                                    rtnName = Resources.CM4001_00_00520;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00520;
                                     break;
                                 case "1":
                                     // PULL
-                                    rtnName = Resources.CM4001_00_00530;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00530;
                                     break;
                                 case "3":
                                     // PLUS-PULL
-                                    rtnName = Resources.CM4001_00_00540;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00540;
                                     break;
                             }
                             break;
@@ -2832,11 +2832,11 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // 無し
-                                    rtnName = Resources.CM4001_00_00550;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00550;
                                     break;
                                 case "1":
                                     // 有り
-                                    rtnName = Resources.CM4001_00_00560;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00560;
                                     break;
                             }
                             break;
@@ -2852,20 +2852,20 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // 入力OFF
-                                    rtnName = Resources.CM4001_00_01030;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01030;
                                     break;
 
                                 case "1":
                                     // 信号入力のみの監視
-                                    rtnName = Resources.CM4001_00_01010;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01010;
                                     break;
                                 case "2":
                                     // 両立のみ
-                                    rtnName = Resources.CM4001_00_01020;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01020;
                                     break;
                                 case "3":
                                     // 強制動作
-                                    rtnName = Resources.CM4001_00_00500;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00500;
                                     break;
                             }
                             break;
@@ -2875,15 +2875,15 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     // 無効
-                                    rtnName = Resources.CM4001_00_01060;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01060;
                                     break;
                                 case "1":
                                     // インターロック
-                                    rtnName = Resources.CM4001_00_01050;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01050;
                                     break;
                                 case "3":
                                     // ※常時ロックなし
-                                    rtnName = Resources.CM4001_00_01040;
+                                    rtnName = Common.Properties.Resources.CM4001_00_01040;
                                     break;
                             }
                             break;
@@ -2897,10 +2897,10 @@ namespace SF4D.Pages
                             switch (value)
                             {
                                 case "0":
-                                    rtnName = Resources.CM4001_00_00500;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00500;
                                     break;
                                 case "1":
-                                    rtnName = Resources.CM4001_00_00510;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00510;
                                     break;
                             }
                             break;
@@ -2915,11 +2915,11 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     //なし
-                                    rtnName = Resources.CM4001_00_00510;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00510;
                                     break;
                                 case "1":
                                     //あり
-                                    rtnName = Resources.CM4001_00_00500;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00500;
                                     break;
                             }
                             break;
@@ -2930,11 +2930,11 @@ namespace SF4D.Pages
                             {
                                 case "0":
                                     //標準モード
-                                    rtnName = Resources.CM4001_00_00570;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00570;
                                     break;
                                 case "1":
                                     //特殊モード
-                                    rtnName = Resources.CM4001_00_00580;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00580;
                                     break;
                             }
                             break;
@@ -2967,17 +2967,17 @@ namespace SF4D.Pages
                             {
                                 //状態出力点灯
                                 case "0":
-                                    rtnName = Resources.CM4001_00_00660;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00660;
                                     break;
 
                                 //状態出力点滅
                                 case "1":
-                                    rtnName = Resources.CM4001_00_00670;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00670;
                                     break;
 
                                 //状態出力消灯
                                 case "2":
-                                    rtnName = Resources.CM4001_00_00680;
+                                    rtnName = Common.Properties.Resources.CM4001_00_00680;
                                     break;
                             }
                             break;
@@ -2998,7 +2998,7 @@ namespace SF4D.Pages
             {
                 if (startData != endData)
                 {
-                    return startData + Resources.CM4001_00_00999 + endData;
+                    return startData + Common.Properties.Resources.CM4001_00_00999 + endData;
                 } 
                 else 
                 {
@@ -3025,7 +3025,7 @@ namespace SF4D.Pages
         /// <returns>文字列</returns>
         private string GetDisplaySettingValue(string setting, string value)
         {
-            if (setting == Resources.CM4001_00_00500)
+            if (setting == Common.Properties.Resources.CM4001_00_00500)
             {
                 return string.Empty;
             }
@@ -3104,23 +3104,23 @@ namespace SF4D.Pages
                 if (this.WriteMode)
                 {
                     available = true;
-                    return Resources.CM4001_00_30010;
+                    return Common.Properties.Resources.CM4001_00_30010;
                 }
                 else
                 {
                     available = true;
-                    return Resources.CM4001_00_30020;
+                    return Common.Properties.Resources.CM4001_00_30020;
                 }
             }
 
             // データが無い場合
             if (String.IsNullOrEmpty(checkData))
             {
-                return Resources.CM4001_00_00999;
+                return Common.Properties.Resources.CM4001_00_00999;
             }
 
             // 格納データが限定データか
-            string[] kind = Resources.CM4001_00_00920.Split(',');
+            string[] kind = Common.Properties.Resources.CM4001_00_00920.Split(',');
 
             if (kind.Contains(checkData))    //配列内に同じ文字データがあるか検索
             {
@@ -3131,9 +3131,9 @@ namespace SF4D.Pages
                 switch (unitType)
                 {
                     case UnitType.Second:
-                        return checkData + Resources.CM4001_00_00900;
+                        return checkData + Common.Properties.Resources.CM4001_00_00900;
                     case UnitType.MilliSecond:
-                        return checkData + Resources.CM4001_00_00910;
+                        return checkData + Common.Properties.Resources.CM4001_00_00910;
                     default:
                         break;
                 }
@@ -3148,7 +3148,7 @@ namespace SF4D.Pages
         {
             string rtnData = string.Empty;
 
-            string[] tmpFileName = new string[2]{Resources.CM4001_00_00720, Resources.CM4001_00_00730};
+            string[] tmpFileName = new string[2]{Common.Properties.Resources.CM4001_00_00720, Common.Properties.Resources.CM4001_00_00730};
 
             int differencesPoints = tmpFileName.Length;
 
@@ -3268,7 +3268,7 @@ namespace SF4D.Pages
             //単独表示
             if (this.DisplayType == DisplayTypes.SingleList)
             {
-                this.Title = Resources.CM4001_00_10010;
+                this.Title = Common.Properties.Resources.CM4001_00_10010;
 
                 lstSettingCommon.Visibility = Visibility.Visible;                   //一見表示グリッド
                 lstVerifyCommon.Visibility  = Visibility.Hidden;                    //一覧表示グリッド
@@ -3286,7 +3286,7 @@ namespace SF4D.Pages
             //一覧表示
             else
             {
-                this.Title = Resources.CM4001_00_10020;
+                this.Title = Common.Properties.Resources.CM4001_00_10020;
 
                 lstSettingCommon.Visibility = Visibility.Collapsed;                 //一見表示グリッド
                 lstVerifyCommon.Visibility  = Visibility.Visible;                   //一覧表示グリッド
@@ -3305,7 +3305,7 @@ namespace SF4D.Pages
                 if (this.DisplayContent == DisplayContents.FileData)
                 {
                     // ターゲット
-                    headerTarget.Text = Resources.CM4001_00_10030;
+                    headerTarget.Text = Common.Properties.Resources.CM4001_00_10030;
 
                     HeaderInfo MutingHistoryHeaderInfo 
                         = SettingDataXml.GetHeaderInfo(SettingDataType.ReadFile);
@@ -3318,12 +3318,12 @@ namespace SF4D.Pages
                 else if (this.DisplayContent == DisplayContents.LightCurtainData)
                 {
                     // 履歴(05)
-                    headerTarget.Text = Resources.CM4001_00_10040;
+                    headerTarget.Text = Common.Properties.Resources.CM4001_00_10040;
                 }
                 else if (this.DisplayContent == DisplayContents.IF)
                 {
                     // I/F(07)
-                    headerTarget.Text = Resources.CM4001_00_10050;
+                    headerTarget.Text = Common.Properties.Resources.CM4001_00_10050;
                 }
 
                 this.SetVerifyListData();
@@ -3431,14 +3431,14 @@ namespace SF4D.Pages
                 // ファイル名は日付_1回目
                 saveFileBc.FileName =
                     DateTime.Now.ToString("yyyyMMddHHmmss")
-                    + Resources.CM4001_00_00060;
+                    + Common.Properties.Resources.CM4001_00_00060;
             }
             else
             {
                 // ファイル名は日付_一致確認
                 saveFileBc.FileName =
                     DateTime.Now.ToString("yyyyMMddHHmmss")
-                    + Resources.CM4001_00_00070;
+                    + Common.Properties.Resources.CM4001_00_00070;
             }
 
             // テキストで保存
