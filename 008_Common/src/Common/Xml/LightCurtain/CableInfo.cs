@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Common.Xml.Cable;
+
 namespace Common.Xml.LightCurtain
 {
     /// <summary>
@@ -13,6 +16,24 @@ namespace Common.Xml.LightCurtain
 
         /// <summary>受光器の補助出力ID</summary>
         public int ReceiverAuxId { get; set; }
+
+        /// <summary>ケーブル設定（CableSetting.xmlのケーブルIDのデータ、該当がなければnull）</summary>
+        public CableSetting CableSetting
+        {
+            get { return CableSettingXml.GetCableSettingOf(this.CableId); }
+        }
+
+        /// <summary>投光器の補助出力名（該当がなければ空文字）</summary>
+        public string ProjectorAuxName
+        {
+            get { return GetAuxName(this.CableSetting == null ? null : this.CableSetting.ProjectorAuxOutputs, this.ProjectorAuxId); }
+        }
+
+        /// <summary>受光器の補助出力名（該当がなければ空文字）</summary>
+        public string ReceiverAuxName
+        {
+            get { return GetAuxName(this.CableSetting == null ? null : this.CableSetting.ReceiverAuxOutputs, this.ReceiverAuxId); }
+        }
 
         /// <summary>
         /// 複製する
@@ -40,6 +61,15 @@ namespace Common.Xml.LightCurtain
         public override int GetHashCode()
         {
             return (this.CableId << 16) ^ (this.ProjectorAuxId << 8) ^ this.ReceiverAuxId;
+        }
+
+        /// <summary>
+        /// 補助出力の一覧から補助出力IDの名前を取得する
+        /// </summary>
+        private static string GetAuxName(List<AuxOutput> auxOutputs, int auxId)
+        {
+            AuxOutput aux = auxOutputs == null ? null : auxOutputs.Find(a => a.No == auxId);
+            return aux == null ? string.Empty : aux.Name;
         }
 
         /// <summary>値が等しいかどうか</summary>
