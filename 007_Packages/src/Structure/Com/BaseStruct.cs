@@ -11,6 +11,7 @@ namespace Structure.Com
     public abstract class BaseStruct
     {
         public const int DATA_SIZE = 54;
+        public const int DATASIZE = DATA_SIZE;
 
         /// <summary>
         /// データここから設定

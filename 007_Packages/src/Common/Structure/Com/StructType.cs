@@ -9,7 +9,11 @@ namespace Structure.Com
         Non,
         /// <summary>窓情報</summary>
         Window,
+        /// <summary>画面からの要求（ローダ）</summary>
+        Loader_SoftParent = Window,
         /// <summary>信号パターン</summary>
-        Thread
+        Thread,
+        /// <summary>定周期スレッドからの要求</summary>
+        Poling = Thread
     };
 }
