@@ -1,6 +1,6 @@
 using Common.Properties;
 using Common.Util;
-using Common.Util.ConstUtil.TStruct;
+using static Common.Util.ConstUtil.TStruct;
 using Common.Xml;
 using Common.Xml.Cable;
 using Common.Xml.LightCurtain;

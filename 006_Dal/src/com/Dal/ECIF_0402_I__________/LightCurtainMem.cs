@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Structure.Com;
-using Common.Util.ConstUtil;
 using Common.Util;
 using Common.Xml.LightCurtain;
 using ConStatus = Common.Util.ConstUtil.TStruct.ConStatus;

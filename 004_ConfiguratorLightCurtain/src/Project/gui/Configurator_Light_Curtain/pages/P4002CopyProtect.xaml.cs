@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using Common;
 using Common.Util;
-using Common.Util.ConstUtil;
 using Common.Windows;
 
 using ProtectModes = Common.Util.ConstUtil.TStruct.ProtectModes;

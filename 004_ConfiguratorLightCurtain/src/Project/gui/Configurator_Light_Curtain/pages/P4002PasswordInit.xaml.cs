@@ -6,7 +6,7 @@ using System.Windows.Controls;
 
 using Common;
 using Common.Util;
-using Common.Util.ConstUtil;
+using static Common.Util.ConstUtil;
 using Common.Windows;
 using Dal;
 

@@ -1,0 +1,9 @@
+namespace Common.Xml.DeveloperModeFlag
+{
+    /// <summary>
+    /// 名前空間 Common.Xml.DeveloperModeFlag を定義するための型（using でのみ参照され、型は使われない）
+    /// </summary>
+    internal static class NamespaceMarker
+    {
+    }
+}
