@@ -14,9 +14,6 @@ namespace Structure.Com
         public const int MAX_KOJIKUSU = 256;
         public const byte BLOCK_NUM = 5;
 
-        /// <summary>ブロックごとの光軸数</summary>
-        private static readonly int[] BLOCK_SIZES = { 54, 54, 54, 54, 40 };
-
         public Struct0x20()
         {
             Code = CODE;
@@ -42,14 +39,10 @@ namespace Structure.Com
         /// ブロックサイズの取得
         /// </summary>
         /// <param name="blockNumber">ブロック番号</param>
-        /// <returns>ブロックサイズ（範囲外は0）</returns>
+        /// <returns>ブロックサイズ（0x0B と同じ 54/54/54/54/40、範囲外は0）</returns>
         public static int GetBlockSize(int blockNumber)
         {
-            if (blockNumber < 1 || blockNumber > BLOCK_NUM)
-            {
-                return 0;
-            }
-            return BLOCK_SIZES[blockNumber - 1];
+            return Struct0x0B.GetBlockSize(blockNumber);
         }
 
         /// <summary>
@@ -59,12 +52,7 @@ namespace Structure.Com
         /// <returns>合計（0以下は0）</returns>
         public static int GetBlockSizeSum(int blockNumber)
         {
-            int sum = 0;
-            for (int i = 1; i <= blockNumber && i <= BLOCK_NUM; i++)
-            {
-                sum += BLOCK_SIZES[i - 1];
-            }
-            return sum;
+            return Struct0x0B.GetBlockSizeSum(blockNumber);
         }
         #endregion
 

@@ -39,12 +39,6 @@ namespace Structure.Com
             Edge = 1,
             RenFuren = 1,
         }
-
-        /// <summary>ブロック2～6の先頭の空き</summary>
-        private const int BLANK8 = 10;
-
-        /// <summary>ブロック2～6の光軸数</summary>
-        private static readonly int[] HISTORY_SIZES = { 44, 54, 54, 54, 50 };
         #endregion
 
         #region SetData
@@ -74,10 +68,9 @@ namespace Structure.Com
                 index += (int)Block1Size.Edge;
                 RenFuren = data[index];
             }
-            else if (blockNumber >= 2 && blockNumber <= BLOCK_NUM)
+            else
             {
-                index = (blockNumber == 2) ? BLANK8 : 0;
-                Buffer.BlockCopy(data, index, FloatingBlankingEnabledArray, GetStartIndex(blockNumber), HISTORY_SIZES[blockNumber - 2]);
+                BeamBlockLayout.SetBeams(data, blockNumber, FloatingBlankingEnabledArray);
             }
         }
         #endregion
@@ -109,29 +102,11 @@ namespace Structure.Com
                 index += (int)Block1Size.Edge;
                 data[index] = RenFuren;
             }
-            else if (blockNumber >= 2 && blockNumber <= BLOCK_NUM)
+            else
             {
-                index = (blockNumber == 2) ? BLANK8 : 0;
-                Buffer.BlockCopy(FloatingBlankingEnabledArray, GetStartIndex(blockNumber), data, index, HISTORY_SIZES[blockNumber - 2]);
+                BeamBlockLayout.GetBeams(FloatingBlankingEnabledArray, blockNumber, data);
             }
             return data;
-        }
-        #endregion
-
-        #region 各クラス固有のメソッド
-        /// <summary>
-        /// ブロック（2～6）の先頭の光軸位置
-        /// </summary>
-        /// <param name="blockNumber">ブロック番号</param>
-        /// <returns>光軸位置（0始まり）</returns>
-        private static int GetStartIndex(int blockNumber)
-        {
-            int start = 0;
-            for (int i = 2; i < blockNumber; i++)
-            {
-                start += HISTORY_SIZES[i - 2];
-            }
-            return start;
         }
         #endregion
 

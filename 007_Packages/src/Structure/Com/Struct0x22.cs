@@ -49,12 +49,6 @@ namespace Structure.Com
             InputJisaMin = 2,
             InputJisaMax = 2,
         }
-
-        /// <summary>ブロック2～6の先頭の空き</summary>
-        private const int BLANK8 = 10;
-
-        /// <summary>ブロック2～6の光軸数</summary>
-        private static readonly int[] SETTING_SIZES = { 44, 54, 54, 54, 50 };
         #endregion
 
         #region SetData
@@ -90,10 +84,9 @@ namespace Structure.Com
                 index += (int)Block1Size.InputJisaMin;
                 InputJisaMax = ConvertUtil.ByteToUInt16(data, index, (int)Block1Size.InputJisaMax);
             }
-            else if (blockNumber >= 2 && blockNumber <= BLOCK_NUM)
+            else
             {
-                index = (blockNumber == 2) ? BLANK8 : 0;
-                Buffer.BlockCopy(data, index, Setting, GetStartIndex(blockNumber), SETTING_SIZES[blockNumber - 2]);
+                BeamBlockLayout.SetBeams(data, blockNumber, Setting);
             }
         }
         #endregion
@@ -131,29 +124,11 @@ namespace Structure.Com
                 index += (int)Block1Size.InputJisaMin;
                 Buffer.BlockCopy(ConvertUtil.Uint16ToByte(InputJisaMax, (int)Block1Size.InputJisaMax), 0, data, index, (int)Block1Size.InputJisaMax);
             }
-            else if (blockNumber >= 2 && blockNumber <= BLOCK_NUM)
+            else
             {
-                index = (blockNumber == 2) ? BLANK8 : 0;
-                Buffer.BlockCopy(Setting, GetStartIndex(blockNumber), data, index, SETTING_SIZES[blockNumber - 2]);
+                BeamBlockLayout.GetBeams(Setting, blockNumber, data);
             }
             return data;
-        }
-        #endregion
-
-        #region 各クラス固有のメソッド
-        /// <summary>
-        /// ブロック（2～6）の先頭の光軸位置
-        /// </summary>
-        /// <param name="blockNumber">ブロック番号</param>
-        /// <returns>光軸位置（0始まり）</returns>
-        private static int GetStartIndex(int blockNumber)
-        {
-            int start = 0;
-            for (int i = 2; i < blockNumber; i++)
-            {
-                start += SETTING_SIZES[i - 2];
-            }
-            return start;
         }
         #endregion
 
