@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Common;
-using Common.Properties;
 using Common.WinApi;
 using Framework.Util.Log;
 using System.Windows.Threading;
