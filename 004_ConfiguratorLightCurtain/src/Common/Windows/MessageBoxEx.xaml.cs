@@ -156,47 +156,11 @@ namespace Common.Windows
         }
 
         /// <summary>
-        /// OKﾎﾞﾀﾝがｸﾘｯｸされたとき
+        /// ﾎﾞﾀﾝがｸﾘｯｸされたとき、ﾎﾞﾀﾝのTagの結果で閉じます。
         /// </summary>
-        private void btnOk_Click(object sender, RoutedEventArgs e)
+        private void btnResult_Click(object sender, RoutedEventArgs e)
         {
-            result = MessageBoxExResult.OK;
-            Close();
-        }
-
-        /// <summary>
-        /// はいﾎﾞﾀﾝがｸﾘｯｸされたとき
-        /// </summary>
-        private void btnYes_Click(object sender, RoutedEventArgs e)
-        {
-            result = MessageBoxExResult.Yes;
-            Close();
-        }
-
-        /// <summary>
-        /// いいえﾎﾞﾀﾝがｸﾘｯｸされたとき
-        /// </summary>
-        private void btnNo_Click(object sender, RoutedEventArgs e)
-        {
-            result = MessageBoxExResult.No;
-            Close();
-        }
-
-        /// <summary>
-        /// ｷｬﾝｾﾙﾎﾞﾀﾝがｸﾘｯｸされたとき
-        /// </summary>
-        private void btnCancel_Click(object sender, RoutedEventArgs e)
-        {
-            result = MessageBoxExResult.Cancel;
-            Close();
-        }
-
-        /// <summary>
-        /// 閉じるﾎﾞﾀﾝがｸﾘｯｸされたとき
-        /// </summary>
-        private void btnClose_Click(object sender, RoutedEventArgs e)
-        {
-            result = MessageBoxExResult.OK;
+            result = (MessageBoxExResult)((FrameworkElement)sender).Tag;
             Close();
         }
     }
