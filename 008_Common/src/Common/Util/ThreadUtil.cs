@@ -20,6 +20,7 @@ namespace Common.Util
         {
             Thread.CurrentThread.CurrentCulture = CurrentCulture;
             Thread.CurrentThread.CurrentUICulture = CurrentCulture;
+            Common.Properties.Resources.Culture = CurrentCulture;
         }
     }
 }
