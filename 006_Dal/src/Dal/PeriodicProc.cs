@@ -4,9 +4,6 @@ using System.Threading;
 
 using Common.ReadOnlyXml.Config;
 using Common.Util;
-using Solriro.Dal.BaseClass;
-using Dal.BaseClass;
-using Framework.TExceptionTrace;
 using Framework.Util;
 using Structure.Com;
 using TStruct = Common.Util.ConstUtil.TStruct;
@@ -25,7 +22,15 @@ namespace Dal
         {
             Proc1 = 0x01,
             Proc2 = 0x02,
-            Proc3 = 0x04
+            /// <summary>運転モニタ (0x51)</summary>
+            OperationMonitor = Proc2,
+            /// <summary>投光器の光量 (0x51)</summary>
+            Lighter = Proc2,
+            /// <summary>状態確認 (0x51)</summary>
+            CheckStatus = Proc2,
+            Proc3 = 0x04,
+            /// <summary>IFユニットのスイッチ (0x90)</summary>
+            SW = Proc3
         }
 
         /// <summary>登録可能な子局数</summary>

@@ -678,6 +678,7 @@ namespace Dal
                 {
                     // 機種コード別設定ファイルに存在しない場合の機種コード、ピッチタイプを送信をする
                     send.KishuCode = kisyuCode;
+                    send.KojikuSu = (byte)settings[ch].BeamCount;
                     send.PitchType = pitchType;
                 }
                 #endregion

@@ -379,7 +379,7 @@ namespace Dal
         {
             axis = 0;
             int chLength = GetChCount();
-            if (0 == chLength || chLength < ch)
+            if (0 == chLength || chLength <= ch)
             {
                 return false;
             }
@@ -399,7 +399,8 @@ namespace Dal
         public static List<ConfigSetting> GetConfigSettings(SendTarget type)
         {
             List<ConfigSetting> configList = new List<ConfigSetting>();
-            for (int ch = 0; ch < GetChCount(); ch++)
+            int chCount = SendTarget.TOKO == type ? GetProjectorChCount() : GetReceiverChCount();
+            for (int ch = 0; ch < chCount; ch++)
             {
                 string kishu = string.Empty;
                 string uragousei = string.Empty;
@@ -444,14 +445,14 @@ namespace Dal
             List<Struct0x01> response = new List<Struct0x01>();
             if (istoko)
             {
-                for (int i = 0; i < GetChCount(); i++)
+                for (int i = 0; i < GetProjectorChCount(); i++)
                 {
                     response.Add(GetStruct0x01(i, SendTarget.TOKO));
                 }
             }
             if (isjuko)
             {
-                for (int i = 0; i < GetChCount(); i++)
+                for (int i = 0; i < GetReceiverChCount(); i++)
                 {
                     response.Add(GetStruct0x01(i, SendTarget.JUKO));
                 }

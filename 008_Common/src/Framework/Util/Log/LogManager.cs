@@ -36,6 +36,15 @@ namespace Framework.Util.Log
         }
 
         /// <summary>
+        /// 情報を出力する (通信パケットの内容など)
+        /// </summary>
+        /// <param name="message">メッセージ</param>
+        public static void Info(string message)
+        {
+            Write("INFO", message, null);
+        }
+
+        /// <summary>
         /// ログファイルに追記する（出力できなくても例外は投げない）
         /// </summary>
         /// <param name="level">レベル</param>
