@@ -31,6 +31,9 @@ namespace SF4D.Tests
             Device = new LightCurtainDevice();
             Device.Start();
             SoftConfigXml.SetData(SoftConfigXml.SOFT_CONFIG_IF_UNIT_PORT_NAME, Device.PortName);
+            // ここでポートを開いておく (他のテストが SoftConfig を読み直してもつながったまま)
+            Struct0x02 status;
+            SendStructUtil.GetStruct0x02(out status);
         }
 
         public LightCurtainDevice Device { get; private set; }

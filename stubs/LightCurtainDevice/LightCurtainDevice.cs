@@ -71,7 +71,7 @@ namespace Stubs
                 Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00" };
                 Settings = new Struct0x01
                 {
-                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000",
+                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000", CableStatus = 1,
                 };
                 SetSerial(string.Format("{0}{1:D5}", side == 0 ? "T" : "J", ch + 1));
             }
