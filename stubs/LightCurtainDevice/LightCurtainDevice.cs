@@ -494,9 +494,9 @@ namespace Stubs
                     break;
                 case 0x26:
                     {
-                        // ランプ: 0x26 のオフセット 0～15 → 0x01 ブロック2 のオフセット 10～25
+                        // ランプ: 0x26 のオフセット 0～14 → 0x01 ブロック2 のオフセット 10～24
                         byte[] data = settings.GetData(2);
-                        Buffer.BlockCopy(write.GetData(1), 0, data, 10, 16);
+                        Buffer.BlockCopy(write.GetData(1), 0, data, 10, 15);
                         settings.SetData(data, 2);
                     }
                     break;
