@@ -297,7 +297,7 @@ namespace SF4D.Pages
 			var temp = new ConfigSetting();
 			temp.SeriesName = "SF4D";
 			temp.PitchType = "F";
-			temp.BeamCount = GetBeamCountFrom(0);
+			temp.BeamCount = LightCurtainModelXml.GetLightCurtainModel(temp.SeriesName, temp.PitchType).BeamCountList.FirstOrDefault();
 			temp.Special = "00";
 
 			return temp;
@@ -334,6 +334,7 @@ namespace SF4D.Pages
             // とりあえずいまのところはまったく使われていない
             SeriesSelectButton0.IsChecked = true;
 
+            RebuildSpecialButtons();
             RebuildTypeButtons();
         }
 
@@ -386,6 +387,15 @@ namespace SF4D.Pages
 
         private void RebuildSpecialButtons()
         {
+            // 選択中CHの特殊仕様のボタンを選択状態にする
+            foreach (var v in WrapButtonSpecial.Children)
+            {
+                var b = v as RadioButton;
+                if (b != null && b.Tag.ToString() == configInfo.Settings[channelSelector.SelectedChannel].Special)
+                {
+                    b.IsChecked = true;
+                }
+            }
         }
 
         /// <summary>
@@ -594,6 +604,9 @@ namespace SF4D.Pages
         /// <param name="e"></param>
         private void ButtonSpecialClick(object sender, System.Windows.RoutedEventArgs e)
         {
+            this.configInfo.Settings[this.channelSelector.SelectedChannel].Special = (sender as RadioButton).Tag.ToString();
+            UpdateNewIcon();
+            this.channelSelector.ConfigSettings = this.configInfo.Settings;
         }
 
         /// <summary>

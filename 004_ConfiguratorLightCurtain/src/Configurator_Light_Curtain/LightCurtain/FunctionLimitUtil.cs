@@ -24,6 +24,18 @@ namespace SF4D
             /// </summary>
             Limitless = 0,
             /// <summary>
+            /// 制限無し (P0006Home の表記)
+            /// </summary>
+            Enabled = Limitless,
+            /// <summary>
+            /// 制限無し (P4002LigthCurtainInfo の表記)
+            /// </summary>
+            Enable = Limitless,
+            /// <summary>
+            /// 制限無し (WriteLightCurtain の表記)
+            /// </summary>
+            Normal = Limitless,
+            /// <summary>
             /// 仕様コード制限
             /// </summary>
             SpecialSpecLimit = 1,
