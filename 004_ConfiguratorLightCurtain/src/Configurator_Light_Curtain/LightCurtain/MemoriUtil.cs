@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Common.Util;
 using Common.Xml.LightCurtain;
-using Structure.UI.Axis;
-using Structure.UI.LightCurtain;
 using Dal;
 
 namespace SF4D
