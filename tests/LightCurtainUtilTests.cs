@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common.ReadOnlyXml.Config;
 using Common.Xml.LightCurtain;
 using Xunit;
 
@@ -34,6 +35,26 @@ namespace SF4D.Tests
             Assert.Equal(new[] { 10, 20, 40 }, new[] { "F", "H", "A" }.Select(LightCurtainUtil.GetPitchSize));
             Assert.Equal(10, LightCurtainUtil.GetFirstAxisDistance("H"));
             Assert.Equal(0, LightCurtainUtil.GetPitchSize("X"));
+        }
+    }
+
+    /// <summary>
+    /// P0006Home のボタンの機能制限 (FunctionLimitUtil と SoftConfig.xml の特殊仕様)。
+    /// SoftConfigXml の静的な値を読むので ConfigFiles と同じコレクション。
+    /// </summary>
+    [Collection("ConfigFiles")]
+    public class FunctionLimitUtilTests
+    {
+        [Fact]
+        public void FunctionEnabled_SpecialSpecLimitsListedCodes_OtherwiseLimitless()
+        {
+            SoftConfigXml.Read();
+            var special01 = new List<ConfigSetting> { new ConfigSetting("SF4D", "F", 12, "00"), new ConfigSetting("SF4D", "H", 8, "01") };
+            var normal = new List<ConfigSetting> { new ConfigSetting("SF4D", "F", 12, "00") };
+
+            Assert.Equal(FunctionLimitUtil.FunctionLimitTypes.SpecialSpecLimit, FunctionLimitUtil.FunctionEnabled(special01, "1001"));
+            Assert.Equal(FunctionLimitUtil.FunctionLimitTypes.Enabled, FunctionLimitUtil.FunctionEnabled(special01, "2001"));
+            Assert.Equal(FunctionLimitUtil.FunctionLimitTypes.Enabled, FunctionLimitUtil.FunctionEnabled(normal, "1001"));
         }
     }
 }
