@@ -247,11 +247,11 @@ namespace SF4D.Pages
                 }
                 else
                 {
-                    if (i < spSpecList.Count)
+                    if (i - 1 < spSpecList.Count)
                     {
                         b.Visibility = Visibility.Visible;
-                        b.Tag = spSpecList[i].Special;
-                        b.Content = spSpecList[i].Text;
+                        b.Tag = spSpecList[i - 1].Special;
+                        b.Content = spSpecList[i - 1].Text;
                     }
                     else
                     {
