@@ -123,7 +123,7 @@ namespace Bll
                 // 作業情報データ取得要求(0xD7)
                 if (isReceiverFinished)
                 {
-                    bool ret = SendStructUtil.GetStruct0x04(TargetType.LightCurtain, recvData0x02.JukoAllCH, ref recvDataList0x04);
+                    bool ret = SendStructUtil.GetStruct0x04(TargetType.LightCurtain, recvData0x02.JukoAllCH, out recvDataList0x04);
                     if (!ret)
                     {
                         return false;
@@ -142,7 +142,7 @@ namespace Bll
                 if (isReceiverFinished)
                 {
                     List<Struct0x05> structList = new List<Struct0x05>();
-                    bool ret = SendStructUtil.GetStruct0x05(TargetType.LightCurtain, SubCodeType.HUKUIMU_EDGE, recvData0x02.JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x05(TargetType.LightCurtain, SubCodeType.HUKUIMU_EDGE, recvData0x02.JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -167,7 +167,7 @@ namespace Bll
                     List<Struct0x06> structList = new List<Struct0x06>();
 
                     // record1
-                    bool ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SEIGYO_NYUURYOKU_MAX, recvData0x02.JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SEIGYO_NYUURYOKU_MAX, recvData0x02.JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -179,7 +179,7 @@ namespace Bll
 
                     structList = new List<Struct0x06>();
                     // record2履歴１～８
-                    ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SENYO_A2B_HIST1_8, recvData0x02.JukoAllCH, ref structList);
+                    ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SENYO_A2B_HIST1_8, recvData0x02.JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -191,7 +191,7 @@ namespace Bll
 
                     structList = new List<Struct0x06>();
                     // record3履歴１～８
-                    ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SENYO_B2A_HIST1_8, recvData0x02.JukoAllCH, ref structList);
+                    ret = SendStructUtil.GetStruct0x06(TargetType.LightCurtain, SubCodeType.MUTING_SENYO_B2A_HIST1_8, recvData0x02.JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -210,7 +210,7 @@ namespace Bll
                 {
                     List<Struct0x07> structList = new List<Struct0x07>();
 
-                    bool ret = SendStructUtil.GetStruct0x07(TargetType.LightCurtain, recvData0x02.JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x07(TargetType.LightCurtain, recvData0x02.JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -361,7 +361,7 @@ namespace Bll
                 // 作業情報データ取得要求(0xD7)
                 if (isReceiverFinished)
                 {
-                    bool ret = SendStructUtil.GetStruct0x04(TargetType.IF_Unit, recvData0x02.MemoryData_JukoAllCH, ref recvDataList0x04);
+                    bool ret = SendStructUtil.GetStruct0x04(TargetType.IF_Unit, recvData0x02.MemoryData_JukoAllCH, out recvDataList0x04);
                     if (!ret)
                     {
                         return false;
@@ -380,7 +380,7 @@ namespace Bll
                 if (isReceiverFinished)
                 {
                     List<Struct0x05> structList = new List<Struct0x05>();
-                    bool ret = SendStructUtil.GetStruct0x05(TargetType.IF_Unit, SubCodeType.HUKUIMU_EDGE, recvData0x02.MemoryData_JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x05(TargetType.IF_Unit, SubCodeType.HUKUIMU_EDGE, recvData0x02.MemoryData_JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -405,7 +405,7 @@ namespace Bll
                     List<Struct0x06> structList = new List<Struct0x06>();
 
                     // record1
-                    bool ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SEIGYO_NYUURYOKU_MAX, recvData0x02.MemoryData_JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SEIGYO_NYUURYOKU_MAX, recvData0x02.MemoryData_JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -417,7 +417,7 @@ namespace Bll
 
                     structList = new List<Struct0x06>();
                     // record2履歴１～８
-                    ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SENYO_A2B_HIST1_8, recvData0x02.MemoryData_JukoAllCH, ref structList);
+                    ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SENYO_A2B_HIST1_8, recvData0x02.MemoryData_JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -429,7 +429,7 @@ namespace Bll
 
                     structList = new List<Struct0x06>();
                     // record3履歴１～８
-                    ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SENYO_B2A_HIST1_8, recvData0x02.MemoryData_JukoAllCH, ref structList);
+                    ret = SendStructUtil.GetStruct0x06(TargetType.IF_Unit, SubCodeType.MUTING_SENYO_B2A_HIST1_8, recvData0x02.MemoryData_JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;
@@ -448,7 +448,7 @@ namespace Bll
                 {
                     List<Struct0x07> structList = new List<Struct0x07>();
 
-                    bool ret = SendStructUtil.GetStruct0x07(TargetType.IF_Unit, recvData0x02.MemoryData_JukoAllCH, ref structList);
+                    bool ret = SendStructUtil.GetStruct0x07(TargetType.IF_Unit, recvData0x02.MemoryData_JukoAllCH, out structList);
                     if (!ret)
                     {
                         return false;

@@ -22,8 +22,12 @@ namespace Bll
         public enum WriteResultType
         {
             OK,
+            /// <summary>書込み成功（OK と同じ）</summary>
+            Success = OK,
             Connection,
-            FileReadError
+            FileReadError,
+            /// <summary>OSSD が ON のため書込みなし</summary>
+            InvalidOssdOn
         };
 
         /// <summary>
