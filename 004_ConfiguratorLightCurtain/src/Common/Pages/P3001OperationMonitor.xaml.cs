@@ -562,15 +562,15 @@ namespace SF4D.Pages
             Graph.LightQuantityColor color;
             if (LightCurtainMem.GetStruct0x51().OsddOutput == 0)
             {
-                color = Graph.LightQuantityColor.White;
+                color = Graph.LightQuantityColor.Red;
             }
             else if (LightCurtainMem.GetStruct0x51().UnstableLight == 1)
             {
-                color = Graph.LightQuantityColor.Orange;
+                color = Graph.LightQuantityColor.Yellow;
             }
             else
             {
-                color = Graph.LightQuantityColor.Red;
+                color = Graph.LightQuantityColor.Green;
             }
 
             this.graph.GraphColor = color;

@@ -7,12 +7,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using SF4D.Dal;
+using Dal;
 using Common.Util;
 using Common.Windows;
 using Common.Xml.LightCurtain;
 using Structure.Com;
-using SF4D.Bll;
+using Bll;
 using Common;
 
 namespace SF4D.Pages {
