@@ -65,6 +65,16 @@ namespace Common.Util
         }
 
         /// <summary>
+        /// 時間情報を比較する
+        /// </summary>
+        /// <param name="other">比較する時間情報</param>
+        /// <returns>this が前なら -1、同じなら 0、後なら 1</returns>
+        public int CompareTo(DateTimeInfo other)
+        {
+            return this.Date.CompareTo(other.Date);
+        }
+
+        /// <summary>
         /// 日時の文字列
         /// </summary>
         /// <returns>yyyy/MM/dd HH:mm:ss</returns>
