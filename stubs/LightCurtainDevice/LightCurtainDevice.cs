@@ -523,19 +523,12 @@ namespace Stubs
                     {
                         return ComReslut.NG;
                     }
-                    if (isMemory)
+                    if (isMemory && (commit.TokoSettingAllCH > 0 || commit.JukoSettingAllCH > 0))
                     {
-                        // IF ユニットへの記憶を確定する
-                        if (side == SendTarget.Juko)
-                        {
-                            Status.MemoryData_JukoAllCH = commit.JukoSettingAllCH;
-                            Status.MemoryData_ConStatus |= 2;
-                        }
-                        else
-                        {
-                            Status.MemoryData_TokoAllCH = commit.TokoSettingAllCH;
-                            Status.MemoryData_ConStatus |= 1;
-                        }
+                        // IF ユニットへの記憶を確定する (投光・受光の CH 数は 0x34 が両方持つ。0/0 はコピープロテクトの確定)
+                        Status.MemoryData_TokoAllCH = commit.TokoSettingAllCH;
+                        Status.MemoryData_JukoAllCH = commit.JukoSettingAllCH;
+                        Status.MemoryData_ConStatus = (byte)((commit.TokoSettingAllCH > 0 ? 1 : 0) | (commit.JukoSettingAllCH > 0 ? 2 : 0));
                     }
                     break;
                 case 0x40:

@@ -26,8 +26,8 @@ namespace Structure.Com
         保護用 = SF4D,
         /// <summary>光カーテン本体（投光器、シリアルチェックなし）</summary>
         ProjectorNoCheck = SF4D,
-        /// <summary>光カーテン本体（投受光器）</summary>
-        ProjectorAndReceiver = SF4D,
+        /// <summary>IFユニット（記憶データ: 投受光器の設定一式。WriteLightCurtainBC の IF ユニット書込み）</summary>
+        ProjectorAndReceiver = SF4D_IF,
         SF4D_IF = 0x40, //0100 0000 ：SF4D－IF
         /// <summary>IFユニット（記憶データ）</summary>
         IF_Unit = SF4D_IF,
