@@ -71,7 +71,7 @@ namespace Stubs
                 Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00" };
                 Settings = new Struct0x01
                 {
-                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000",
+                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000", CableStatus = 1,
                 };
                 SetSerial(string.Format("{0}{1:D5}", side == 0 ? "T" : "J", ch + 1));
             }
@@ -494,9 +494,9 @@ namespace Stubs
                     break;
                 case 0x26:
                     {
-                        // ランプ: 0x26 のオフセット 0～15 → 0x01 ブロック2 のオフセット 10～25
+                        // ランプ: 0x26 のオフセット 0～14 → 0x01 ブロック2 のオフセット 10～24
                         byte[] data = settings.GetData(2);
-                        Buffer.BlockCopy(write.GetData(1), 0, data, 10, 16);
+                        Buffer.BlockCopy(write.GetData(1), 0, data, 10, 15);
                         settings.SetData(data, 2);
                     }
                     break;
@@ -523,19 +523,12 @@ namespace Stubs
                     {
                         return ComReslut.NG;
                     }
-                    if (isMemory)
+                    if (isMemory && (commit.TokoSettingAllCH > 0 || commit.JukoSettingAllCH > 0))
                     {
-                        // IF ユニットへの記憶を確定する
-                        if (side == SendTarget.Juko)
-                        {
-                            Status.MemoryData_JukoAllCH = commit.JukoSettingAllCH;
-                            Status.MemoryData_ConStatus |= 2;
-                        }
-                        else
-                        {
-                            Status.MemoryData_TokoAllCH = commit.TokoSettingAllCH;
-                            Status.MemoryData_ConStatus |= 1;
-                        }
+                        // IF ユニットへの記憶を確定する (投光・受光の CH 数は 0x34 が両方持つ。0/0 はコピープロテクトの確定)
+                        Status.MemoryData_TokoAllCH = commit.TokoSettingAllCH;
+                        Status.MemoryData_JukoAllCH = commit.JukoSettingAllCH;
+                        Status.MemoryData_ConStatus = (byte)((commit.TokoSettingAllCH > 0 ? 1 : 0) | (commit.JukoSettingAllCH > 0 ? 2 : 0));
                     }
                     break;
                 case 0x40:
