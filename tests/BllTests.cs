@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 
 using Bll;
 using Common.Util;
@@ -133,8 +134,17 @@ namespace SF4D.Tests
             Connect(1, 1);
             MakeSet(SettingDataType.Light, "00", 15);
 
+            BackgroundWorker worker = Worker();
+            int progress = 0;
+            worker.ProgressChanged += (sender, e) => progress = e.ProgressPercentage;
+
             Assert.Equal(WriteLightCurtainBC.WriteResultType.OK,
-                new WriteLightCurtainBC().SetAllData(ConStatus.Both, true, "4321", ProtectModes.Mode1, Worker()));
+                new WriteLightCurtainBC().SetAllData(ConStatus.Both, true, "4321", ProtectModes.Mode1, worker));
+
+            // 進捗の最大値 (SendStructNum) まで進む
+            MethodInfo method = typeof(WriteLightCurtainBC).GetMethod("SetAllData",
+                new[] { typeof(ConStatus), typeof(bool), typeof(string), typeof(ProtectModes), typeof(BackgroundWorker) });
+            Assert.Equal(method.GetCustomAttribute<SendStructNumAttribute>().Num, progress);
 
             Struct0x01 projector = device.GetUnit(SendTarget.Toko, 0).Settings;
             Struct0x01 receiver = device.GetUnit(SendTarget.Juko, 0).Settings;
