@@ -3,27 +3,12 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using SF4D.Bll.LightCurtain;
-using SF4D.Common;
 using System.Windows.Threading;
-using SF4D.Common.Exceptions;
-using SF4D.Controls.Structure;
-using SF4D.Common.Util.Controls;
-using SF4D.Common.Util;
-using SF4D.Framework.Translation;
-using SF4D.Common.Properties;
-using SF4D.Bll.Exceptions;
-using SF4D.Common.Interfaces;
-using SF4D.Windows.Interface;
-using SF4D.Common.Windows;
-using SF4D.Common.Util.Log;
-using SF4D.Windows.Structure;
-using SF4D.Common.Dto;
+using Common.Util;
+using Common.Properties;
+using Common.Windows;
 using Microsoft.Win32;
-using SF4D.Common.Windows.Enum;
-using SF4D.Config;
-using SF4D.Common.Disposable;
-using SF4D.Common.Xml.LightCurtain;
+using Common.Xml.LightCurtain;
 
 
 namespace SF4D.Pages

@@ -14,7 +14,7 @@ using Common.Xml.LightCurtain;
 using Solriro;
 using Controls.UserControls;
 using Dal;
-using log4net;
+using GraphSlider = Controls.UserControls.GraphSlider;
 using Structure.Com;
 using PeriodicProc = Dal.PeriodicProc;
 

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using SF4D.Util;
 using Structure;
 using Common;
 using Common.Util;
