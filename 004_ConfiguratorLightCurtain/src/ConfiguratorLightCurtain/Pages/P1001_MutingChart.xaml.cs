@@ -1,5 +1,4 @@
 using Common.Xml.LightCurtain;
-using Controls.Resources;
 using System;
 using System.Windows;
 using System.Windows.Controls;

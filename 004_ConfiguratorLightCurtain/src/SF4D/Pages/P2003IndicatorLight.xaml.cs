@@ -885,7 +885,7 @@ namespace SF4D.Pages
 	        // 設定値のロード
 	        this.ChangeEmitterData(this.emitters[UiSettings.GetInstance().SelectedChanel]);
 
-            channelSelector.ConfigSettings = SF4D.Common.Xml.LightCurtain.SettingDataXml.GetConfigInfo(SF4D.Common.Xml.LightCurtain.SettingDataType.Backup).Settings;
+            channelSelector.ConfigSettings = Common.Xml.LightCurtain.SettingDataXml.GetConfigInfo(Common.Xml.LightCurtain.SettingDataType.Backup).Settings;
 			channelSelector.SelectedChannel = UiSettings.GetInstance().SelectedChanel;
 
             this.SetLampLightingData();

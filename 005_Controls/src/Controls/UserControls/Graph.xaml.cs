@@ -83,8 +83,20 @@ namespace Controls.UserControls
         public enum LightQuantityColor
         {
             Green,
+            /// <summary>通常 (P1002)</summary>
+            Normal = Green,
+            /// <summary>通常 (P1003Blanking)</summary>
+            green = Green,
             Yellow,
+            /// <summary>不安定入光 (P1002)</summary>
+            UnstableLight = Yellow,
+            /// <summary>不安定入光 (P1003Blanking)</summary>
+            yellow = Yellow,
             Red,
+            /// <summary>OSSD OFF (P1002)</summary>
+            OFF = Red,
+            /// <summary>OSSD OFF (P1003Blanking)</summary>
+            unconformity = Red,
         }
 
         /// <summary>
