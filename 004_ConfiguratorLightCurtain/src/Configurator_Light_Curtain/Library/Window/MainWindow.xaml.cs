@@ -346,15 +346,8 @@ namespace SF4D
                 return;
             }
 
-            try
-            {
-                SettingDataXml.Write(bc.FileName, SettingDataType.CurrentData);
-            }
-            catch (IOException)
-            {
-                MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00040, MessageBoxExButton.OK, MessageBoxExImage.Error);
-            }
-            catch (UnauthorizedAccessException)
+            //書込めなかった場合はfalseが返る (例外は出ない)
+            if (!SettingDataXml.Write(bc.FileName, SettingDataType.CurrentData))
             {
                 MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00040, MessageBoxExButton.OK, MessageBoxExImage.Error);
             }
