@@ -121,6 +121,24 @@ namespace SF4D.Tests
         }
 
         [Fact]
+        public void NewRegistrationHoldsInitialSettingsForEachChannel()
+        {
+            // 新規作成は編集中の設定を消してから、構成画面 (P2001) が新規登録する
+            SettingDataXml.ClearAllData(SettingDataType.EDIT);
+            ConfigInfo config = new ConfigInfo();
+            config.Settings.Add(new ConfigSetting("SF4D", "F", 15, "00"));
+            config.Settings.Add(new ConfigSetting("SF4D", "H", 24, "01"));
+
+            SettingDataXml.SetConfigInfo(config, SettingDataType.NEW);
+
+            MutingInfo muting = SettingDataXml.GetMutingInfo(SettingDataType.NEW);
+            Assert.Equal(2, muting.Settings.Count);
+            Assert.Equal(24, muting.Settings[1].AreaAtoB[0].End);
+            Assert.Equal(2, SettingDataXml.GetBlankingInfo(SettingDataType.NEW).Settings.Count);
+            Assert.Equal(2, SettingDataXml.GetLampInfo(SettingDataType.NEW).Settings.Count);
+        }
+
+        [Fact]
         public void DeleteChDataRemovesOnlyThatChannel()
         {
             MakeThreeChannels();

@@ -238,6 +238,7 @@ namespace SF4D.Pages
                     // 0003にTmpxmlを退避する
                     SettingDataXml.CopyAllData(SettingDataType.HandleData, SettingDataType.CurrentData, false);
                     SettingDataXml.ClearAllData(SettingDataType.HandleData);
+                    UiSettings.GetInstance().SelectedChanel = 0;
                     LightCurtainUtil.IndicatorLightDisplayState = LightCurtainUtil.IndicatorLightDisplayList.RedOn;
                     ShowPage(new P0006Home());
                 }

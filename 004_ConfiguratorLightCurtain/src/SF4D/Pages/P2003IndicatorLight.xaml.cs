@@ -386,6 +386,13 @@ namespace SF4D.Pages
             invalidBtnEmit.IsChecked = true;
             lockoutColorBtnEmit.Content = Common.Properties.Resources.CM0000_00_05010;
             lockoutColorBtnEmit.Background = this.GetColor(RED);
+            foreach (Button colorBtn in new Button[] { indicator1ColorBtnEmit, indicator2ColorBtnEmit, ossdOnColorBtnEmit, ossdOffColorBtnEmit,
+                                                       interlockColorBtnEmit, testColorBtnEmit, mutingColorBtnEmit, overrideColorBtnEmit })
+            {
+                // データにない状態の色ボタンは色なしから始める
+                colorBtn.Content = Common.Properties.Resources.CM0000_00_05000;
+                colorBtn.Background = this.GetColor(NONCOLOR);
+            }
 
 	        foreach( LampDetail lampinfo in changeEmitters )
 	        {

@@ -602,6 +602,7 @@ namespace SF4D
             // 0003にTmpxmlを退避する
             SettingDataXml.CopyAllData(SettingDataType.HandleData, SettingDataType.CurrentData, false);
             SettingDataXml.ClearAllData(SettingDataType.HandleData);
+            UiSettings.GetInstance().SelectedChanel = 0;
             LightCurtainUtil.IndicatorLightDisplayState = LightCurtainUtil.IndicatorLightDisplayList.RedOn;
             ShowPage(new P0006Home());
             return true;

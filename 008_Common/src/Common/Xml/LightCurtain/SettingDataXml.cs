@@ -135,12 +135,26 @@ namespace Common.Xml.LightCurtain
 
         /// <summary>
         /// 光カーテン基本情報を設定する
+        /// <para>CHのない設定データへの設定は新規登録とみなし、CH数分のミューティング・ブランキング・表示灯と
+        /// 外部デバイスモニタの初期値も保存する</para>
         /// </summary>
         /// <param name="info">光カーテン基本情報（複製して格納する）</param>
         /// <param name="type">設定データ種別</param>
         public static void SetConfigInfo(ConfigInfo info, SettingDataType type)
         {
-            lock (lockObject) GetDataSet(type).Config = info.Copy();
+            lock (lockObject)
+            {
+                SettingDataSet set = GetDataSet(type);
+                bool isNew = set.Config.Settings.Count == 0;
+                set.Config = info.Copy();
+                if (isNew)
+                {
+                    InitializeMutingInfo(type);
+                    InitializeBlankingInfo(type);
+                    InitializeLampInfo(type);
+                    InitializeMonitorInfo(type);
+                }
+            }
         }
 
         /// <summary>
