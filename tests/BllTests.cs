@@ -133,6 +133,9 @@ namespace SF4D.Tests
         {
             Connect(1, 1);
             MakeSet(SettingDataType.Light, "00", 15);
+            MutingInfo muting = SettingDataXml.GetMutingInfo(SettingDataType.Light);
+            muting.Settings[0].MutingInputTimeMax = 2.01;
+            SettingDataXml.SetMutingInfo(muting, SettingDataType.Light);
 
             BackgroundWorker worker = Worker();
             int progress = 0;
@@ -157,6 +160,8 @@ namespace SF4D.Tests
             Assert.Equal((byte)InterLockJoken.ReStart, receiver.InterLockJoken);
             Assert.Equal((byte)MonitorInfo.EdmSettings.Enabled, receiver.OutMoniterSet);
             Assert.Equal(3, receiver.Hyojito1AquaFlashing);
+            // 秒はミリ秒に丸めて送る (2.01 秒 → 2010 ミリ秒)
+            Assert.Equal(2010, ((Struct0x06)device.GetUnit(SendTarget.Juko, 0).Read(Struct0x06.CODE, (byte)SubCodeType.MUTING_SEIGYO_NYUURYOKU_MAX)).InputJisaMax);
         }
 
         [Fact]

@@ -1314,11 +1314,11 @@ namespace Dal
                 {
                     // 共通の部分を格納
                     send.HaichizuInfo = (byte)mutingInfo.Settings[ch].MutingMode;
-                    send.InputJisaMin = (ushort)(mutingInfo.Settings[ch].MutingInputTimeMin * 1000);
-                    send.InputJisaMax = (ushort)(mutingInfo.Settings[ch].MutingInputTimeMax * 1000);
+                    send.InputJisaMin = (ushort)Math.Round(mutingInfo.Settings[ch].MutingInputTimeMin * 1000);
+                    send.InputJisaMax = (ushort)Math.Round(mutingInfo.Settings[ch].MutingInputTimeMax * 1000);
                     send.KeizokuTime = mutingInfo.Settings[ch].MutingMaxTime;
                     send.JokenChien = (byte)mutingInfo.Settings[ch].ExitOnlySetting;
-                    send.KaijoChienTime = (ushort)(mutingInfo.Settings[ch].ExitOnlyTime * 1000);
+                    send.KaijoChienTime = (ushort)Math.Round(mutingInfo.Settings[ch].ExitOnlyTime * 1000);
 
                     if (mutingInfo.Settings[ch].SensorType == MutingSetting.SensorTypes.Normal)
                     {

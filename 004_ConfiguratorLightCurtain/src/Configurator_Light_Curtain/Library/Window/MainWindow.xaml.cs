@@ -224,6 +224,13 @@ namespace SF4D
         /// <param name="page">表示するﾍﾟｰｼﾞ</param>
         private void ShowDialog(Page page)
         {
+            //光ｶｰﾃﾝ情報画面は、ﾒﾆｭｰからもﾍﾟｰｼﾞからも機器の情報を読み込んでから表示する
+            P4002LigthCurtainInfo info = page as P4002LigthCurtainInfo;
+            if (info != null && !info.InitializeDialog())
+            {
+                return;
+            }
+
             DialogWindow dialog = new DialogWindow(page);
             dialog.Owner = this;
             dialog.ResizeMode = ResizeMode.NoResize;
@@ -333,6 +340,15 @@ namespace SF4D
         }
 
         /// <summary>
+        /// 設定値一覧: 編集中の設定を一覧で表示します。ﾃｷｽﾄで保存できます。
+        /// </summary>
+        private void miMainSettingList_Click(object sender, RoutedEventArgs e)
+        {
+            ShowSettingList(P4001SettingList.DisplayTypes.SingleList, P4001SettingList.DisplayContents.NowData,
+                P4001SettingList.ButtonModes.Close, false, ConstUtil.TStruct.ConStatus.FileDataDisplay);
+        }
+
+        /// <summary>
         /// 保存: 編集中の設定を.slcﾌｧｲﾙに書き出します。
         /// </summary>
         private void miMainSave_Click(object sender, RoutedEventArgs e)
@@ -370,15 +386,8 @@ namespace SF4D
                 return;
             }
 
-            MethodInfo method = typeof(ReadLightCurtainBC).GetMethod(nameof(ReadLightCurtainBC.GetLightCurtainAllData),
-                                    new Type[] { typeof(SettingDataType), typeof(BackgroundWorker) });
-            bool ret = ProgressWindow.RunProgressWorkerSync(method,
-                           worker => new ReadLightCurtainBC().GetLightCurtainAllData(SettingDataType.HandleData, worker));
-            if (!ret)
+            if (!ReadAllData(false))
             {
-                // 失敗したら、読み込んだデータはクリアしておく
-                SettingDataXml.ClearAllData(SettingDataType.HandleData);
-                MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00020, MessageBoxExButton.OK, MessageBoxExImage.Error);
                 return;
             }
 
@@ -397,6 +406,32 @@ namespace SF4D
                 return;
             }
 
+            if (!ConfirmWriteSettingList())
+            {
+                return;
+            }
+
+            //書込み画面とBLLが参照する機器の情報と書込み先のｼﾘｱﾙを最新にする (書込み画面の初期化と同じ)
+            bool isSucceeded = ProgressWindow.RunIndeterminateProgressSync(() =>
+            {
+                string processId = Guid.NewGuid().ToString();
+                PeriodicProc.GetInstance().ProcPause(processId);
+                try
+                {
+                    return LightCurtainMem.UpdateStruct0x02() && LightCurtainMem.UpdateStruct0x03() && LightCurtainMem.UpdateStruct0x01();
+                }
+                finally
+                {
+                    PeriodicProc.GetInstance().ProcRestart(processId);
+                }
+            });
+            if (!isSucceeded)
+            {
+                MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00020, MessageBoxExButton.OK, MessageBoxExImage.Error);
+                return;
+            }
+            LightCurtainMem.SaveWriteProcessTarget();
+
             WriteLightCurtain dialog = new WriteLightCurtain();
             ShowDialog(dialog);
             if (dialog.ResultValue != SF4D.DialogResult.OK)
@@ -414,7 +449,7 @@ namespace SF4D
                                     new Type[] { typeof(ConstUtil.TStruct.ConStatus), typeof(bool), typeof(string), typeof(ConstUtil.TStruct.ProtectModes), typeof(BackgroundWorker) });
             WriteLightCurtainBC.WriteResultType ret = ProgressWindow.RunProgressWorkerSync(method,
                 worker => new WriteLightCurtainBC().SetAllData(conStatus, dialog.IsProtectChanged, dialog.NewProtectCode, dialog.NewProtectMode, worker));
-            ShowWriteResult(ret);
+            ShowWriteResult(ret, false);
         }
 
         /// <summary>
@@ -422,12 +457,7 @@ namespace SF4D
         /// </summary>
         private void miMainLigthCurtainInfo_Click(object sender, RoutedEventArgs e)
         {
-            P4002LigthCurtainInfo page = new P4002LigthCurtainInfo(P4002LigthCurtainInfo.TargetType.Sf4d);
-            if (!page.InitializeDialog())
-            {
-                return;
-            }
-            ShowDialog(page);
+            ShowDialog(new P4002LigthCurtainInfo(P4002LigthCurtainInfo.TargetType.Sf4d));
         }
 
         /// <summary>
@@ -485,15 +515,8 @@ namespace SF4D
                 return;
             }
 
-            MethodInfo method = typeof(ReadLightCurtainBC).GetMethod(nameof(ReadLightCurtainBC.GetIfUnitAllData),
-                                    new Type[] { typeof(SettingDataType), typeof(BackgroundWorker) });
-            bool ret = ProgressWindow.RunProgressWorkerSync(method,
-                           worker => new ReadLightCurtainBC().GetIfUnitAllData(SettingDataType.HandleData, worker));
-            if (!ret)
+            if (!ReadAllData(true))
             {
-                // 失敗したら、保存したデータはクリアしておく
-                SettingDataXml.ClearAllData(SettingDataType.HandleData);
-                MessageBoxEx.Show(Common.Properties.Resources.MM0005_04_00001, MessageBoxExButton.OK, MessageBoxExImage.Error);
                 return;
             }
 
@@ -505,10 +528,16 @@ namespace SF4D
         /// </summary>
         private void miMainIfUnitWrite_Click(object sender, RoutedEventArgs e)
         {
-            if (!LightCurtainMem.IsIfUnitConnected())
+            //記憶が空や初期化直後のIFﾕﾆｯﾄにも書き込めるよう、応答しているかで判断する
+            if (!LightCurtainMem.IsPolling)
             {
                 // 未接続の場合
                 MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00150, MessageBoxExButton.OK, MessageBoxExImage.Error);
+                return;
+            }
+
+            if (!ConfirmWriteSettingList())
+            {
                 return;
             }
 
@@ -528,7 +557,15 @@ namespace SF4D
                                     new Type[] { typeof(string), typeof(ConstUtil.TStruct.ProtectModes), typeof(BackgroundWorker) });
             WriteLightCurtainBC.WriteResultType ret = ProgressWindow.RunProgressWorkerSync(method,
                 worker => new WriteLightCurtainBC().SetAllData(dialog.NewProtectCode, dialog.NewProtectMode, worker));
-            ShowWriteResult(ret);
+            ShowWriteResult(ret, true);
+        }
+
+        /// <summary>
+        /// IFﾕﾆｯﾄ情報: IFﾕﾆｯﾄ情報画面 (ｺﾋﾟｰﾌﾟﾛﾃｸﾄの設定・解除・初期化) を表示します。
+        /// </summary>
+        private void miMainIfUnitInfo_Click(object sender, RoutedEventArgs e)
+        {
+            ShowDialog(new P4002LigthCurtainInfo(P4002LigthCurtainInfo.TargetType.IfModule));
         }
 
         /// <summary>
@@ -585,14 +622,8 @@ namespace SF4D
         private bool ShowReadSettingList(P4001SettingList.DisplayContents content, ConstUtil.TStruct.ConStatus conStatus)
         {
             // 設定値一覧を表示する
-            P4001SettingList list = new P4001SettingList();
-            list.DisplayType = P4001SettingList.DisplayTypes.SingleList;
-            list.DisplayContent = content;
-            list.WriteMode = false;
-            list.ConStatus = conStatus;
-            ShowDialog(list);
-
-            if (list.ResultValue != SF4D.DialogResult.OK)
+            if (ShowSettingList(P4001SettingList.DisplayTypes.SingleList, content, P4001SettingList.ButtonModes.OkCancel, false, conStatus)
+                != SF4D.DialogResult.OK)
             {
                 // 取消、印刷時にTmpxmlをクリア処理
                 SettingDataXml.ClearAllData(SettingDataType.HandleData);
@@ -609,15 +640,81 @@ namespace SF4D
         }
 
         /// <summary>
-        /// 書込み結果を表示します。
+        /// 設定値一覧を表示します。閉じるﾎﾞﾀﾝの一覧はﾃｷｽﾄで保存できます。
+        /// </summary>
+        /// <param name="displayType">単独表示か照合表示か</param>
+        /// <param name="content">一覧に表示する内容</param>
+        /// <param name="buttonMode">OK/ｷｬﾝｾﾙか閉じるか</param>
+        /// <param name="writeMode">書込み前の確認か</param>
+        /// <param name="conStatus">機器状態</param>
+        /// <returns>押されたﾎﾞﾀﾝ</returns>
+        private SF4D.DialogResult ShowSettingList(P4001SettingList.DisplayTypes displayType, P4001SettingList.DisplayContents content,
+            P4001SettingList.ButtonModes buttonMode, bool writeMode, ConstUtil.TStruct.ConStatus conStatus)
+        {
+            P4001SettingList list = new P4001SettingList();
+            list.DisplayType = displayType;
+            list.DisplayContent = content;
+            list.ButtonMode = buttonMode;
+            list.UseTextOutButton = buttonMode == P4001SettingList.ButtonModes.Close;
+            list.WriteMode = writeMode;
+            list.ConStatus = conStatus;
+            ShowDialog(list);
+            return list.ResultValue;
+        }
+
+        /// <summary>
+        /// 書き込む前に、編集中の設定を一覧で確認します。
+        /// </summary>
+        /// <returns>OKで書き込む場合はtrue</returns>
+        private bool ConfirmWriteSettingList()
+        {
+            return ShowSettingList(P4001SettingList.DisplayTypes.SingleList, P4001SettingList.DisplayContents.NowData,
+                       P4001SettingList.ButtonModes.OkCancel, true, LightCurtainMem.GetConStatus()) == SF4D.DialogResult.OK;
+        }
+
+        /// <summary>
+        /// ﾗｲﾄｶｰﾃﾝまたはIFﾕﾆｯﾄの全設定を読込み設定(Tmpxml)に読み込みます。
+        /// 失敗したら読み込んだﾃﾞｰﾀを消し、ｴﾗｰを表示します。
+        /// </summary>
+        /// <param name="isIfUnit">IFﾕﾆｯﾄから読み込む場合はtrue</param>
+        /// <returns>読み込めた場合はtrue</returns>
+        private bool ReadAllData(bool isIfUnit)
+        {
+            MethodInfo method = typeof(ReadLightCurtainBC).GetMethod(
+                                    isIfUnit ? nameof(ReadLightCurtainBC.GetIfUnitAllData) : nameof(ReadLightCurtainBC.GetLightCurtainAllData),
+                                    new Type[] { typeof(SettingDataType), typeof(BackgroundWorker) });
+            bool ret = ProgressWindow.RunProgressWorkerSync(method, worker => isIfUnit
+                           ? new ReadLightCurtainBC().GetIfUnitAllData(SettingDataType.HandleData, worker)
+                           : new ReadLightCurtainBC().GetLightCurtainAllData(SettingDataType.HandleData, worker));
+            if (!ret)
+            {
+                // 失敗したら、読み込んだデータはクリアしておく
+                SettingDataXml.ClearAllData(SettingDataType.HandleData);
+                MessageBoxEx.Show(isIfUnit ? Common.Properties.Resources.MM0005_04_00001 : Common.Properties.Resources.MM0000_04_00020,
+                    MessageBoxExButton.OK, MessageBoxExImage.Error);
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// 書込み結果を表示します。成功した場合は書き込んだ設定を読み戻し、照合一覧で編集中の設定と比べます。
         /// </summary>
         /// <param name="ret">書込み結果</param>
-        private void ShowWriteResult(WriteLightCurtainBC.WriteResultType ret)
+        /// <param name="isIfUnit">IFﾕﾆｯﾄに書き込んだ場合はtrue</param>
+        private void ShowWriteResult(WriteLightCurtainBC.WriteResultType ret, bool isIfUnit)
         {
             if (ret == WriteLightCurtainBC.WriteResultType.OK)
             {
                 //書き込みを成功した場合
                 MessageBoxEx.Show(Common.Properties.Resources.MM4002_01_30030, MessageBoxExButton.OK, MessageBoxExImage.Information);
+
+                if (ReadAllData(isIfUnit))
+                {
+                    ShowSettingList(P4001SettingList.DisplayTypes.VerifyList,
+                        isIfUnit ? P4001SettingList.DisplayContents.IF : P4001SettingList.DisplayContents.LightCurtainData,
+                        P4001SettingList.ButtonModes.Close, false, LightCurtainMem.GetConStatus());
+                    SettingDataXml.ClearAllData(SettingDataType.HandleData);
+                }
             }
             else
             {
