@@ -48,7 +48,7 @@ namespace SF4D.Tests
             LightCurtainMem.SaveWriteProcessTarget();
         }
 
-        /// <summary>1CH の設定一式を作る (ケーブル 3、補助出力 1/2、インターロック、EDM、受光器ランプ 水色点滅)</summary>
+        /// <summary>1CH の設定一式を作る (ケーブル 3、補助出力 1/2、インターロック、EDM、受光器ランプ 水色点滅、ミューティング方式 クロス)</summary>
         internal static void MakeSet(SettingDataType type, string special, int beams)
         {
             SettingDataXml.ClearAllData(type);
@@ -56,6 +56,9 @@ namespace SF4D.Tests
             config.Settings.Add(new ConfigSetting("SF4D", "F", beams, special));
             SettingDataXml.SetConfigInfo(config, type);
             SettingDataXml.InitializeMutingInfo(type);
+            MutingInfo muting = SettingDataXml.GetMutingInfo(type);
+            muting.Settings[0].MutingMode = MutingSetting.MutingModes.Cross;
+            SettingDataXml.SetMutingInfo(muting, type);
             SettingDataXml.InitializeBlankingInfo(type);
             SettingDataXml.InitializeLampInfo(type);
             LampInfo lamp = SettingDataXml.GetLampInfo(type);
@@ -88,6 +91,7 @@ namespace SF4D.Tests
             muting.JokenInput = (byte)ControlSyouken.F;
             muting.InputJisaMax = 2500;
             muting.KeizokuTime = 60;
+            device.GetUnit(SendTarget.Juko, 1).Settings.ModelNo = (byte)MutingSetting.MutingModes.Up;
             ((Struct0x07)device.GetUnit(SendTarget.Juko, 0).Read(Struct0x07.CODE)).KeizokuTime = 30;
             Connect(2, 2);
 
@@ -108,6 +112,7 @@ namespace SF4D.Tests
             Assert.Equal(MutingSetting.InputOrders.BtoA, mutingInfo.Settings[1].InputOrder);
             Assert.Equal(2.5, mutingInfo.Settings[1].MutingInputTimeMax);
             Assert.Equal(60, mutingInfo.Settings[1].MutingMaxTime);
+            Assert.Equal(MutingSetting.MutingModes.Up, mutingInfo.Settings[1].MutingMode);
             Assert.Contains(SettingDataXml.GetLampInfo(SettingDataType.Light).Settings[0].Receiver,
                 lamp => lamp.Color == (int)LampDetail.Colors.Green && lamp.Light == (int)LampDetail.Lights.Flashing && lamp.State == 4);
         }
@@ -117,6 +122,7 @@ namespace SF4D.Tests
         {
             device.GetMemoryUnit(SendTarget.Juko, 0).SetModel("SF4D02", "A", 40);
             device.GetMemoryUnit(SendTarget.Juko, 0).Settings.CableStatus = 4;
+            device.GetMemoryUnit(SendTarget.Juko, 0).Settings.ModelNo = (byte)MutingSetting.MutingModes.Up;
             device.Status.MemoryData_ConStatus = (byte)ConStatus.RECEIVER_ONLY;
             device.Status.MemoryData_JukoAllCH = 1;
             Connect(1, 1);
@@ -126,6 +132,7 @@ namespace SF4D.Tests
             ConfigSetting config = Assert.Single(SettingDataXml.GetConfigInfo(SettingDataType.Light).Settings);
             Assert.Equal(new object[] { "SF4D", "02", "A", 40 }, new object[] { config.SeriesName, config.Special, config.PitchType, config.BeamCount });
             Assert.Equal(4, SettingDataXml.GetCableInfo(SettingDataType.Light).CableId);
+            Assert.Equal(MutingSetting.MutingModes.Up, SettingDataXml.GetMutingInfo(SettingDataType.Light).Settings[0].MutingMode);
         }
 
         [Fact]
@@ -154,6 +161,7 @@ namespace SF4D.Tests
             Assert.Equal(3, receiver.CableStatus);
             Assert.Equal(1, projector.TokoHojoSet);
             Assert.Equal(2, receiver.JukoHojoSet);
+            Assert.Equal((byte)MutingSetting.MutingModes.Cross, receiver.ModelNo);
             Assert.Equal((byte)InterLockJoken.ReStart, receiver.InterLockJoken);
             Assert.Equal((byte)MonitorInfo.EdmSettings.Enabled, receiver.OutMoniterSet);
             Assert.Equal(3, receiver.Hyojito1AquaFlashing);
@@ -174,6 +182,7 @@ namespace SF4D.Tests
                 new object[] { stored.KishuCode, (int)stored.KojikuSu, stored.SerialNo, (int)stored.CableStatus, (int)stored.InterLockJoken });
             Assert.Equal((byte)ConStatus.BOTH, device.Status.MemoryData_ConStatus);
             Assert.Equal(1, device.Status.MemoryData_JukoAllCH);
+            Assert.Equal((byte)MutingSetting.MutingModes.Cross, stored.ModelNo);
             Assert.Equal(liveSerial, device.GetUnit(SendTarget.Juko, 0).Identity.SerialNo);
         }
 

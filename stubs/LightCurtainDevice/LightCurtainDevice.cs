@@ -465,8 +465,9 @@ namespace Stubs
                 case 0x22:
                     if (block == 1)
                     {
-                        // 条件・時間はそのまま記憶する
+                        // 条件・時間はそのまま記憶する。配置図情報 (ミューティング方式) は 0x01 の MutingModel に出す
                         unit.Read(0x06, subCode).SetData(write.GetData(1), 1);
+                        settings.ModelNo = ((Struct0x22)write).HaichizuInfo;
                     }
                     else
                     {
