@@ -68,10 +68,10 @@ namespace Stubs
 
             internal Unit(int side, int ch)
             {
-                Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00" };
+                Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "0100" };
                 Settings = new Struct0x01
                 {
-                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000", CableStatus = 1,
+                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "0100", ProtectCode = "0000", CableStatus = 1,
                 };
                 SetSerial(string.Format("{0}{1:D5}", side == 0 ? "T" : "J", ch + 1));
             }
@@ -167,7 +167,7 @@ namespace Stubs
                     memoryUnits[side, ch] = new Unit(side, ch);
                 }
             }
-            Status = new Struct0x02 { IFVer = "1.00", IFSerialNo = "IF0001", CopyProtectCode = "0000" };
+            Status = new Struct0x02 { IFVer = "0100", IFSerialNo = "IF0001", CopyProtectCode = "0000" };
             Status.ProtectWrite = Status.ProtectRead = Status.ProtectInitialize = 1;
             SetUnits(1, 1);
             Monitor = new Struct0x51();
