@@ -29,6 +29,8 @@ namespace SF4D.Tests
         public DeviceFixture()
         {
             Device = new LightCurtainDevice();
+            // 再起動の無応答は受信タイムアウトより短くし、後のテストを待たせない
+            Device.SilentTime = TimeSpan.FromSeconds(2);
             Device.Start();
             SoftConfigXml.SetData(SoftConfigXml.SOFT_CONFIG_IF_UNIT_PORT_NAME, Device.PortName);
             // ここでポートを開いておく (他のテストが SoftConfig を読み直してもつながったまま)

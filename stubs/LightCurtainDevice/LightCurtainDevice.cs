@@ -175,7 +175,8 @@ namespace Stubs
             Inputs = new Struct0x0D();
             MutingTiming = new Struct0x0E();
             Aux = new Dictionary<SendTarget, Struct0x40>();
-            SilentTime = TimeSpan.FromSeconds(2);
+            // 再起動中は、受信タイムアウト (3 秒) と定周期処理1 の周期 (POLLING_TIME、既定 5 秒) を合わせたより長く黙る
+            SilentTime = TimeSpan.FromSeconds(10);
         }
 
         #endregion
