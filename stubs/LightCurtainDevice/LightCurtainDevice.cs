@@ -406,8 +406,9 @@ namespace Stubs
                     unit.SetSerial(((Struct0x11)write).SerialNo);
                     break;
                 case 0x12:
+                    // IF ユニットへの 0x12/0x13 は IF ユニット書込みとコピープロテクト設定で同じフレームなので、両方に入れる
                     if (isMemory) Status.CopyProtectCode = ((Struct0x12)write).ProtectCode;
-                    else settings.ProtectCode = ((Struct0x12)write).ProtectCode;
+                    settings.ProtectCode = ((Struct0x12)write).ProtectCode;
                     break;
                 case 0x13:
                     Struct0x13 protect = (Struct0x13)write;
@@ -418,10 +419,7 @@ namespace Stubs
                         Status.ProtectInitialize = protect.ProtectInitialize;
                         Status.ProtectPcWrite = protect.ProtectPcWrite;
                     }
-                    else
-                    {
-                        settings.ProtectSet = protect.ProtectWrite;
-                    }
+                    settings.ProtectSet = protect.ProtectWrite;
                     break;
                 case 0x14:
                     Struct0x14 inputs = (Struct0x14)write;
