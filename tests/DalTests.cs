@@ -96,6 +96,34 @@ namespace SF4D.Tests
         }
 
         [Fact]
+        public void GetStruct0x02_WhileProc1Polls_BothGetTheirAnswers()
+        {
+            device.SetUnits(1, 1);
+            PeriodicProc proc = PeriodicProc.GetInstance();
+            proc.RequestProc(PeriodicProc.ProcType.Proc1);
+            try
+            {
+                Assert.True(WaitFor(() => LightCurtainMem.IsPolling));
+                // 定周期処理が 0x02 を受け、受信タイムアウトが過ぎるまで、画面側からも 0x02 を読み続ける
+                Struct0x02 polled = LightCurtainMem.GetStruct0x02();
+                Stopwatch watch = Stopwatch.StartNew();
+                while (LightCurtainMem.GetStruct0x02() == polled || watch.ElapsedMilliseconds < IFUnitCom.RECV_TIMEOUT + 500)
+                {
+                    Struct0x02 status;
+                    Assert.True(SendStructUtil.GetStruct0x02(out status));
+                    Assert.True(LightCurtainMem.IsPolling);
+                    Assert.InRange(watch.ElapsedMilliseconds, 0, 15000);
+                }
+            }
+            finally
+            {
+                proc.TerminateProc(PeriodicProc.ProcType.Proc1);
+                proc.ProcPause();
+                proc.ProcRestart();
+            }
+        }
+
+        [Fact]
         public void SetStruct0x22_ThenGetStruct0x06_ReadsBackTheMuting()
         {
             device.SetUnits(1, 1);

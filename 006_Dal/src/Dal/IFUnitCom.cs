@@ -37,6 +37,7 @@ namespace Dal
     /// 要求は TotalBlock = 1, BlockNumber = 1 で送る。複数ブロックの書込みはブロック毎に送る。
     /// 応答は読出しなら同じコードで N ブロック (BlockNumber = 1～N)、書込みなら受け取ったブロック毎に
     /// ヘッダを返した 1 ブロック。機器は要求の CH と投光／受光をそのまま返す。
+    /// 同じコードの応答は、応答待ちの要求へ送った順に渡す (画面側と定周期処理側が同じコードを同時に要求してよい)。
     /// </remarks>
     public class IFUnitCom
     {
@@ -96,8 +97,8 @@ namespace Dal
         /// <summary>定周期処理側 (RecvTh) の受信キュー</summary>
         private readonly Dictionary<byte, Queue<BaseStruct>> threadQueues = new Dictionary<byte, Queue<BaseStruct>>();
 
-        /// <summary>コード毎の最後の要求 (応答の振り分け先とログ出力の判断に使う)</summary>
-        private readonly Dictionary<byte, BaseStruct> lastRequests = new Dictionary<byte, BaseStruct>();
+        /// <summary>コード毎の応答待ちの要求 (送った順。応答の振り分け先とログ出力の判断に使う)</summary>
+        private readonly Dictionary<byte, List<BaseStruct>> pendingRequests = new Dictionary<byte, List<BaseStruct>>();
 
         /// <summary>受信途中のバイト列</summary>
         private readonly List<byte> recvBuffer = new List<byte>();
@@ -126,6 +127,7 @@ namespace Dal
             foreach (BaseStruct item in structs)
             {
                 prototypes[item.Code] = item;
+                pendingRequests[item.Code] = new List<BaseStruct>();
             }
         }
 
@@ -169,16 +171,6 @@ namespace Dal
             byte[] payload = data.GetData(data.BlockNumber);
             Buffer.BlockCopy(payload, 0, block, HEADER_SIZE, Math.Min(payload.Length, BaseStruct.DATA_SIZE));
 
-            lock (recvLock)
-            {
-                // 要求の最初のブロックで、同じコードの古い応答を捨てる
-                lastRequests[data.Code] = data;
-                if (data.BlockNumber <= 1)
-                {
-                    GetQueue(data.Type, data.Code).Clear();
-                }
-            }
-
             using (new LockObject())
             {
                 lock (portLock)
@@ -186,6 +178,15 @@ namespace Dal
                     if (!Open())
                     {
                         return false;
+                    }
+                    lock (recvLock)
+                    {
+                        // 要求の最初のブロックで、同じ側の古い応答を捨て、応答待ちの列に並べる
+                        if (data.BlockNumber <= 1)
+                        {
+                            GetQueue(data.Type, data.Code).Clear();
+                            pendingRequests[data.Code].Add(data);
+                        }
                     }
                     try
                     {
@@ -249,6 +250,8 @@ namespace Dal
                     int wait = (int)(limit - DateTime.Now).TotalMilliseconds;
                     if (wait <= 0)
                     {
+                        // 答えの来なかった要求を列から外す (後の応答を取り違えないように)
+                        pendingRequests[(byte)code].RemoveAll(request => request.Type == type);
                         LogManager.Error(string.Format("IFユニットからの応答がありません (コード 0x{0:X2})", code));
                         return RecvResult.TimeOut;
                     }
@@ -411,12 +414,16 @@ namespace Dal
             data.SetData(payload, data.BlockNumber);
             data.PutTime = DateTime.Now;
 
-            // 同じコードの最後の要求を出した側へ振り分ける
-            BaseStruct request;
-            if (lastRequests.TryGetValue(data.Code, out request))
+            // 同じコードの応答待ちのうち最も古い要求を出した側へ振り分ける (その応答の最後のブロックで列から外す)
+            List<BaseStruct> requests = pendingRequests[data.Code];
+            if (requests.Count > 0)
             {
-                data.Type = request.Type;
-                data.OutputLog = request.OutputLog;
+                data.Type = requests[0].Type;
+                data.OutputLog = requests[0].OutputLog;
+                if (data.BlockNumber >= data.TotalBlock)
+                {
+                    requests.RemoveAt(0);
+                }
             }
             else
             {
