@@ -29,6 +29,8 @@ namespace SF4D.Tests
         public DeviceFixture()
         {
             Device = new LightCurtainDevice();
+            // 再起動の無応答は受信タイムアウトより短くし、後のテストを待たせない
+            Device.SilentTime = TimeSpan.FromSeconds(2);
             Device.Start();
             SoftConfigXml.SetData(SoftConfigXml.SOFT_CONFIG_IF_UNIT_PORT_NAME, Device.PortName);
             // ここでポートを開いておく (他のテストが SoftConfig を読み直してもつながったまま)
@@ -91,6 +93,34 @@ namespace SF4D.Tests
             Assert.Equal(2, LightCurtainMem.GetProjectorChCount());
             Assert.Equal(3, LightCurtainMem.GetReceiverChCount());
             Assert.Equal("SF4D-H23", LightCurtainMem.GetTypeName(1, SendTarget.TOKO));
+        }
+
+        [Fact]
+        public void GetStruct0x02_WhileProc1Polls_BothGetTheirAnswers()
+        {
+            device.SetUnits(1, 1);
+            PeriodicProc proc = PeriodicProc.GetInstance();
+            proc.RequestProc(PeriodicProc.ProcType.Proc1);
+            try
+            {
+                Assert.True(WaitFor(() => LightCurtainMem.IsPolling));
+                // 定周期処理が 0x02 を受け、受信タイムアウトが過ぎるまで、画面側からも 0x02 を読み続ける
+                Struct0x02 polled = LightCurtainMem.GetStruct0x02();
+                Stopwatch watch = Stopwatch.StartNew();
+                while (LightCurtainMem.GetStruct0x02() == polled || watch.ElapsedMilliseconds < IFUnitCom.RECV_TIMEOUT + 500)
+                {
+                    Struct0x02 status;
+                    Assert.True(SendStructUtil.GetStruct0x02(out status));
+                    Assert.True(LightCurtainMem.IsPolling);
+                    Assert.InRange(watch.ElapsedMilliseconds, 0, 15000);
+                }
+            }
+            finally
+            {
+                proc.TerminateProc(PeriodicProc.ProcType.Proc1);
+                proc.ProcPause();
+                proc.ProcRestart();
+            }
         }
 
         [Fact]

@@ -68,10 +68,12 @@ namespace Stubs
 
             internal Unit(int side, int ch)
             {
-                Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00" };
+                Identity = new Struct0x03 { KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "0100" };
                 Settings = new Struct0x01
                 {
-                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "1.00", ProtectCode = "0000", CableStatus = 1,
+                    KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "0100", ProtectCode = "0000", CableStatus = 1,
+                    // 補助出力はケーブル 1 の一覧にある 1
+                    TokoHojoSet = 1, JukoHojoSet = 1,
                 };
                 SetSerial(string.Format("{0}{1:D5}", side == 0 ? "T" : "J", ch + 1));
             }
@@ -167,7 +169,7 @@ namespace Stubs
                     memoryUnits[side, ch] = new Unit(side, ch);
                 }
             }
-            Status = new Struct0x02 { IFVer = "1.00", IFSerialNo = "IF0001", CopyProtectCode = "0000" };
+            Status = new Struct0x02 { IFVer = "0100", IFSerialNo = "IF0001", CopyProtectCode = "0000" };
             Status.ProtectWrite = Status.ProtectRead = Status.ProtectInitialize = 1;
             SetUnits(1, 1);
             Monitor = new Struct0x51();
@@ -175,7 +177,8 @@ namespace Stubs
             Inputs = new Struct0x0D();
             MutingTiming = new Struct0x0E();
             Aux = new Dictionary<SendTarget, Struct0x40>();
-            SilentTime = TimeSpan.FromSeconds(2);
+            // 再起動中は、受信タイムアウト (3 秒) と定周期処理1 の周期 (POLLING_TIME、既定 5 秒) を合わせたより長く黙る
+            SilentTime = TimeSpan.FromSeconds(10);
         }
 
         #endregion
@@ -403,8 +406,9 @@ namespace Stubs
                     unit.SetSerial(((Struct0x11)write).SerialNo);
                     break;
                 case 0x12:
+                    // IF ユニットへの 0x12/0x13 は IF ユニット書込みとコピープロテクト設定で同じフレームなので、両方に入れる
                     if (isMemory) Status.CopyProtectCode = ((Struct0x12)write).ProtectCode;
-                    else settings.ProtectCode = ((Struct0x12)write).ProtectCode;
+                    settings.ProtectCode = ((Struct0x12)write).ProtectCode;
                     break;
                 case 0x13:
                     Struct0x13 protect = (Struct0x13)write;
@@ -415,10 +419,7 @@ namespace Stubs
                         Status.ProtectInitialize = protect.ProtectInitialize;
                         Status.ProtectPcWrite = protect.ProtectPcWrite;
                     }
-                    else
-                    {
-                        settings.ProtectSet = protect.ProtectWrite;
-                    }
+                    settings.ProtectSet = protect.ProtectWrite;
                     break;
                 case 0x14:
                     Struct0x14 inputs = (Struct0x14)write;
@@ -465,8 +466,9 @@ namespace Stubs
                 case 0x22:
                     if (block == 1)
                     {
-                        // 条件・時間はそのまま記憶する
+                        // 条件・時間はそのまま記憶する。配置図情報 (ミューティング方式) は 0x01 の MutingModel に出す
                         unit.Read(0x06, subCode).SetData(write.GetData(1), 1);
+                        settings.ModelNo = ((Struct0x22)write).HaichizuInfo;
                     }
                     else
                     {
