@@ -112,6 +112,7 @@ namespace SF4D.Tests
                 DeviceMockManager.MockPath = dir;
                 DeviceMockManager.CreateMockDevs();
                 File.WriteAllText(Path.Combine(dir, "broken.bin"), "not a device");
+                File.WriteAllText(Path.Combine(dir, "x.bin"), "x");
 
                 DeviceMockManager.LoadMocks();
 

@@ -55,6 +55,7 @@ namespace Solriro.Devices {
                     device.MockReflesh();
                 }
                 catch (SerializationException) { }
+                catch (System.Xml.XmlException) { }
             }
             return device;
         }
