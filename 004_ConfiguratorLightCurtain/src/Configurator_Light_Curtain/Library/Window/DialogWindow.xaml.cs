@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Common;
+using Common.Properties;
 using Common.WinApi;
 using Framework.Util.Log;
 using System.Windows.Threading;

@@ -1,9 +1,0 @@
-namespace Framework.TExceptionTrace
-{
-    /// <summary>
-    /// 名前空間 Framework.TExceptionTrace を定義するための型（using でのみ参照され、型は使われない）
-    /// </summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
