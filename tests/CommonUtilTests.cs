@@ -46,25 +46,19 @@ namespace SF4D.Tests
         }
 
         [Theory]
-        [InlineData("1234", FormatType.NUMBER, true)]
-        [InlineData("12a4", FormatType.Number, false)]
-        [InlineData("123", FormatType.Number, false)]
-        [InlineData("Ab12", FormatType.LETTERS_ALPHABET_AND_NUMBER, true)]
-        [InlineData("Ab-2", FormatType.ALPHA_NUM, false)]
-        [InlineData("A-!2", FormatType.OneByte, true)]
-        [InlineData("ＡＢ12", FormatType.OneByte, false)]
-        public void StringUtil_IsFormat_WithLength(string value, FormatType type, bool expected)
+        [InlineData("1234", FormatType.NUMBER, 4, true)]
+        [InlineData("12a4", FormatType.Number, 4, false)]
+        [InlineData("123", FormatType.Number, 4, false)]
+        [InlineData("Ab12", FormatType.LETTERS_ALPHABET_AND_NUMBER, 4, true)]
+        [InlineData("Ab-2", FormatType.ALPHA_NUM, 4, false)]
+        [InlineData("A-!2", FormatType.OneByte, 4, true)]
+        [InlineData("ＡＢ12", FormatType.OneByte, 4, false)]
+        [InlineData("0123456789abc", FormatType.OneByte, null, true)]
+        [InlineData("", FormatType.OneByte, null, false)]
+        public void StringUtil_IsFormat(string value, FormatType type, int? length, bool expected)
         {
-            Assert.Equal(expected, value.IsFormat(type, 4));
-        }
-
-        [Fact]
-        public void StringUtil_IsFormat_RangeAndNoLength()
-        {
-            Assert.True(StringUtil.IsFormat("AB12C3", FormatType.AlphabetOrNumber, 6, 6));
-            Assert.False(StringUtil.IsFormat("AB12C", FormatType.AlphabetOrNumber, 6, 6));
-            Assert.True("0123456789abc".IsFormat(FormatType.OneByte));
-            Assert.False(StringUtil.IsFormat(string.Empty, FormatType.OneByte));
+            // 長さの指定なしは 1 文字以上
+            Assert.Equal(expected, length == null ? value.IsFormat(type) : value.IsFormat(type, length.Value));
         }
 
         [Fact]

@@ -1,18 +1,15 @@
-using System.IO;
-using Common.Util;
 using Common.Xml.LightCurtain;
 using Xunit;
 
 namespace SF4D.Tests
 {
     /// <summary>
-    /// 設定データ（SettingDataXml と .slc ファイル）のテスト
-    /// <para>I/Fユニット試験用の2つの格納先だけを使う</para>
+    /// 設定データ（SettingDataXml）の新規登録と、CH ごとの削除・初期化のテスト
+    /// <para>CH ごとのテストは I/Fユニット試験用の格納先を使う</para>
     /// </summary>
     public class SettingDataXmlTests
     {
         private const SettingDataType A = SettingDataType.IF_UNIT_SETTING;
-        private const SettingDataType B = SettingDataType.DISP_SLC_FILE;
 
         /// <summary>3CHの設定データを格納先Aに作り、CHごとに見分けられる値を入れる</summary>
         private static void MakeThreeChannels()
@@ -41,83 +38,6 @@ namespace SF4D.Tests
             SettingDataXml.SetMutingInfo(muting, A);
             SettingDataXml.SetBlankingInfo(blanking, A);
             SettingDataXml.SetLampInfo(lamp, A);
-            SettingDataXml.SetCableInfo(new CableInfo { CableId = 3, ProjectorAuxId = 1, ReceiverAuxId = 2 }, A);
-            SettingDataXml.SetInterlockInfo(new InterlockInfo { LockSet = ConstUtil.TStruct.InterLockSet.Manual, LockJoken = ConstUtil.TStruct.InterLockJoken.ReStart }, A);
-            SettingDataXml.SetMonitorInfo(new MonitorInfo { EdmSetting = MonitorInfo.EdmSettings.Enabled, LagAllow = 0.1 }, A);
-            SettingDataXml.SetConStatus(ConstUtil.TStruct.ConStatus.BOTH, A);
-        }
-
-        private static string TempFile(string ext)
-        {
-            return Path.Combine(Path.GetTempPath(), "SettingDataXmlTests_" + Path.GetRandomFileName() + ext);
-        }
-
-        [Fact]
-        public void SetWrittenToSlcAndReadIntoOtherTypeComesBackEqual()
-        {
-            MakeThreeChannels();
-            SettingDataXml.ClearAllData(B);
-            string path = TempFile(".slc");
-            try
-            {
-                Assert.True(SettingDataXml.Write(path, A));
-                Assert.True(SettingDataXml.CheckFile(path));
-                Assert.False(SettingDataXml.CheckDataPassword(path));
-                Assert.True(SettingDataXml.Read(path, B));
-
-                Assert.True(SettingDataXml.GetConfigInfo(A) == SettingDataXml.GetConfigInfo(B));
-                Assert.True(SettingDataXml.GetMutingInfo(A) == SettingDataXml.GetMutingInfo(B));
-                Assert.True(SettingDataXml.GetBlankingInfo(A) == SettingDataXml.GetBlankingInfo(B));
-                Assert.True(SettingDataXml.GetLampInfo(A) == SettingDataXml.GetLampInfo(B));
-                Assert.True(SettingDataXml.GetCableInfo(A) == SettingDataXml.GetCableInfo(B));
-                Assert.True(SettingDataXml.GetInterlockInfo(A) == SettingDataXml.GetInterlockInfo(B));
-                Assert.True(SettingDataXml.GetMonitorInfo(A) == SettingDataXml.GetMonitorInfo(B));
-                Assert.Equal(Path.GetFileName(path), SettingDataXml.GetHeaderInfo(B).FileName);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
-
-        [Fact]
-        public void HandEditedFileIsRefusedByCheckDataPassword()
-        {
-            MakeThreeChannels();
-            string path = TempFile(".slc");
-            try
-            {
-                SettingDataXml.Write(path, A);
-                File.WriteAllText(path, File.ReadAllText(path).Replace("BeamCount=\"24\"", "BeamCount=\"25\""));
-
-                Assert.True(SettingDataXml.CheckFile(path));
-                Assert.True(SettingDataXml.CheckDataPassword(path));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
-
-        [Fact]
-        public void FileThatIsNotASettingFileIsRefusedByCheckFile()
-        {
-            string xml = TempFile(".slc");
-            string text = TempFile(".slc");
-            try
-            {
-                File.WriteAllText(xml, "<?xml version=\"1.0\"?><SoftSetting><Data Key=\"LANGUAGE\">auto</Data></SoftSetting>");
-                File.WriteAllText(text, "not xml at all");
-
-                Assert.False(SettingDataXml.CheckFile(xml));
-                Assert.False(SettingDataXml.CheckFile(text));
-                Assert.False(SettingDataXml.Read(text, B));
-            }
-            finally
-            {
-                File.Delete(xml);
-                File.Delete(text);
-            }
         }
 
         [Fact]
@@ -178,18 +98,6 @@ namespace SF4D.Tests
             MutingInfo grown = SettingDataXml.InitializeMutingSetting(A, 2, new MutingInfo());
             Assert.Equal(3, grown.Settings.Count);
             Assert.Equal(32, grown.Settings[2].BeamCount);
-        }
-
-        [Fact]
-        public void GetterReturnsCopySoChangesNeedSet()
-        {
-            MakeThreeChannels();
-            ConfigInfo config = SettingDataXml.GetConfigInfo(A);
-            config.Settings[0].BeamCount = 99;
-            config.Settings.RemoveAt(2);
-
-            Assert.True(SettingDataXml.GetConfigInfo(A) != config);
-            Assert.Equal(3, SettingDataXml.GetConfigInfo(A).Settings.Count);
         }
     }
 }

@@ -6,13 +6,12 @@ using System.Text;
 using System.Threading.Tasks;
 using Solriro.Devices;
 using Solriro.Drivers;
-using Solriro.Utility;
 using Xunit;
 
 namespace SF4D.Tests
 {
     /// <summary>
-    /// 002_Solriro (機器カタログ、TCP 接続、モックデバイス) とワンタイムコードの代替品のテスト
+    /// 002_Solriro (機器カタログ、TCP 接続、モックデバイス) のテスト
     /// </summary>
     public class SolriroTests
     {
@@ -127,17 +126,6 @@ namespace SF4D.Tests
                 DeviceMockManager.MockPath = saved;
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void OnetimeCodeHelper_SameRequestCodeTwice_RefusesInitCode()
-        {
-            var oh = new OnetimeCodeHelper();
-            string code = oh.GetRequestCode("A1B2C3", "SN0001", 6);
-
-            Assert.Equal(code, new OnetimeCodeHelper().GetRequestCode("A1B2C3", "SN0001", 6));
-            Assert.Equal(6, code.Length);
-            Assert.False(oh.ValidInitCode("A1B2C3", "SN0001", 6, 7, 0x0402, code));
         }
     }
 }

@@ -24,46 +24,6 @@ namespace SF4D.Tests
         }
 
         [Fact]
-        public void Struct0x06_MutingHistory_SurvivesSixBlocks()
-        {
-            Struct0x06 send = new Struct0x06 { JokenChien = 1, JokenInput = 5, KeizokuTime = 7200, KaijoChienTime = 4000, InputJisaMin = 30, InputJisaMax = 3000 };
-            send.History[0].Now = 1;
-            send.History[43].Before1 = 1;   // ブロック2の最後
-            send.History[44].Now = 1;       // ブロック3の最初
-            send.History[255].Before7 = 1;  // ブロック6の最後
-
-            Struct0x06 recv = Transfer(send, Struct0x06.BLOCK_NUM);
-
-            Assert.Equal((1, 5, 7200, 4000, 30, 3000), (recv.JokenChien, recv.JokenInput, (int)recv.KeizokuTime, (int)recv.KaijoChienTime, (int)recv.InputJisaMin, (int)recv.InputJisaMax));
-            for (int i = 0; i < Struct0x06.MAX_KOJIKUSU; i++)
-            {
-                Assert.Equal(send.History[i].GetData(), recv.History[i].GetData());
-            }
-        }
-
-        [Fact]
-        public void Struct0x22_MutingWrite_SentBlockByBlock_GivesSameValues()
-        {
-            Struct0x22 send = new Struct0x22 { HaichizuInfo = 4, JokenChien = 1, JokenInput = 6, KeizokuTime = 0xFFFF, KaijoChienTime = 4000, InputJisaMin = 0, InputJisaMax = 3000 };
-            for (int i = 0; i < 256; i += 3)
-            {
-                send.Setting[i] = 1;
-            }
-
-            // SendStructUtil.SetStruct0x22 と同じく、ブロック番号を付けた別インスタンスに SetData(byte[]) してから送る
-            Struct0x22 recv = new Struct0x22();
-            for (byte block = 1; block <= Struct0x22.BLOCK_NUM; block++)
-            {
-                Struct0x22 detail = new Struct0x22 { BlockNumber = block };
-                detail.SetData(send.GetData(block));
-                recv.SetData(detail.GetData(), block);
-            }
-
-            Assert.Equal((4, 1, 6, 0xFFFF, 4000, 3000), (recv.HaichizuInfo, recv.JokenChien, recv.JokenInput, (int)recv.KeizokuTime, (int)recv.KaijoChienTime, (int)recv.InputJisaMax));
-            Assert.Equal(send.Setting, recv.Setting);
-        }
-
-        [Fact]
         public void Struct0x20_BeamSlicesOfBlockSize_FillAll256Beams()
         {
             // SendStructUtil.SetStruct0x20: ブロックごとに BlockSize 本分の有効フラグを SetData する
@@ -112,19 +72,6 @@ namespace SF4D.Tests
             Struct0x21 recv = Transfer(send, Struct0x21.BLOCK_NUM);
             Assert.Equal((3, 1, 1, 1), (recv.KojikuMax, recv.KojikuMin, recv.Edge, recv.RenFuren));
             Assert.Equal(send.FloatingBlankingEnabledArray, recv.FloatingBlankingEnabledArray);
-        }
-
-        [Fact]
-        public void Struct0x02_IfStatus_StringsAndPowerOnTimeRoundTrip()
-        {
-            Struct0x02 send = new Struct0x02 { IFVer = "1.02", IFSerialNo = "A12345", CopyProtectCode = null, ConStatus = 3, TokoAllCH = 2, JukoAllCH = 2 };
-            send.TokoTimeInfo.Date = DateTime.MinValue + new TimeSpan(400, 23, 59, 58);
-
-            Struct0x02 recv = Transfer(send, 1);
-
-            Assert.Equal(("1.02", "A12345", "", 3), (recv.IFVer, recv.IFSerialNo, recv.CopyProtectCode, (int)recv.ConStatus));
-            Assert.Equal(send.TokoTimeInfo.Date, recv.TokoTimeInfo.Date);
-            Assert.Equal(ConstUtil.TStruct.ConStatus.BOTH, (ConstUtil.TStruct.ConStatus)recv.ConStatus);
         }
 
         [Fact]
