@@ -233,43 +233,54 @@ namespace SF4D.Tests
         }
 
         [Fact]
-        public void P4002_PasswordsInitialiseAndHistories()
+        public void P4002_ReadsLightCurtainAndIfUnitInfoAndHistories()
         {
-            Connect(1, 1);
-            P4002BC bc = new P4002BC();
-
-            // 光カーテンのパスワード
-            Assert.True(bc.SetLightCurtainPassword("0000", ProtectModes.NonProtect, Worker()));
-            Assert.Equal("0000", device.GetUnit(SendTarget.Toko, 0).Settings.ProtectCode);
-            Assert.Equal((byte)ProtectModes.NonProtect, device.GetUnit(SendTarget.Juko, 0).Settings.ProtectSet);
-
-            // コピープロテクト
-            Assert.True(bc.SetCopyProtectPassword("AB12", ProtectModes.On, ProtectModes.On, ProtectModes.OFF, ProtectModes.OFF, Worker()));
-            Assert.Equal("AB12", device.Status.CopyProtectCode);
-            Assert.Equal(new[] { 1, 1, 0 }, new[] { (int)device.Status.ProtectWrite, device.Status.ProtectRead, device.Status.ProtectInitialize });
-
-            // 光カーテンの初期化
-            device.GetUnit(SendTarget.Juko, 0).Settings.InterLockJoken = (byte)InterLockJoken.ReStart;
-            Assert.True(bc.InitializeLightCurtain(Worker()));
-            Assert.NotEqual((byte)InterLockJoken.ReStart, device.GetUnit(SendTarget.Juko, 0).Settings.InterLockJoken);
-
-            // 光カーテンの基本情報 (ロックアウト、入射光量、不安定入光)
             BaseStruct lockout = device.GetUnit(SendTarget.Juko, 0).Read(Struct0x08.CODE);
             lockout.SetData(Filled(8), 1);
-            Assert.True(bc.GetLightCurtainBasicInfo(true, true, true, Worker()));
-            Assert.Equal(lockout.GetData(1), LightCurtainMem.GetStruct0x08(SendTarget.JUKO, 1)[0].GetData(1));
-            Assert.NotEqual(new byte[BaseStruct.DATA_SIZE], lockout.GetData(1));
-
-            // IF ユニットの基本情報と設定履歴
+            ((Struct0x06)device.GetUnit(SendTarget.Juko, 0).Read(Struct0x06.CODE, (byte)SubCodeType.RECIEVER_STATE)).KeizokuTime = 99;
             device.Status.MemoryData_ConStatus = (byte)ConStatus.RECEIVER_ONLY;
             device.Status.MemoryData_JukoAllCH = 1;
             device.GetMemoryUnit(SendTarget.Juko, 0).SetModel("SF4D07", "F", 55);
             Connect(1, 1);
+            P4002BC bc = new P4002BC();
+
+            // IF ユニットの基本情報
             Assert.True(bc.GetInterfaceUnitBasicInfo(true, Worker()));
             Assert.Equal("SF4D07", LightCurtainMem.GetStruct0x01(0, SendTarget.JUKO).KishuCode);
-            ((Struct0x06)device.GetUnit(SendTarget.Juko, 0).Read(Struct0x06.CODE, (byte)SubCodeType.RECIEVER_STATE)).KeizokuTime = 99;
+
+            // 光カーテンの基本情報 (ロックアウト、入射光量、不安定入光) と設定履歴
+            Assert.True(bc.GetLightCurtainBasicInfo(true, true, true, Worker()));
             Assert.True(bc.GetLightCurtainSettingHistory(Worker()));
+            Assert.Equal(lockout.GetData(1), LightCurtainMem.GetStruct0x08(SendTarget.JUKO, 1)[0].GetData(1));
+            Assert.NotEqual(new byte[BaseStruct.DATA_SIZE], lockout.GetData(1));
             Assert.Equal(99, LightCurtainMem.GetStruct0x06(SubCodeType.SettingHistoryOutput_DOJI, 1)[0].KeizokuTime);
+        }
+
+        [Fact]
+        public void P4002_InitialisesPasswordsCopyProtectLightCurtainAndIfUnit()
+        {
+            Struct0x01 receiver = device.GetUnit(SendTarget.Juko, 0).Settings;
+            receiver.ProtectCode = "1234";
+            receiver.ProtectSet = (byte)ProtectModes.Mode1;
+            receiver.InterLockJoken = (byte)InterLockJoken.ReStart;
+            device.Status.CopyProtectCode = "AB12";
+            device.Status.ProtectWrite = device.Status.ProtectRead = device.Status.ProtectInitialize = 1;
+            device.Status.MemoryData_ConStatus = (byte)ConStatus.RECEIVER_ONLY;
+            Connect(1, 1);
+            P4002BC bc = new P4002BC();
+
+            // パスワードの初期化 (P4002PasswordInit)
+            Assert.True(bc.SetLightCurtainPassword("0000", ProtectModes.NonProtect, Worker()));
+            Assert.Equal(new object[] { "0000", (byte)ProtectModes.NonProtect }, new object[] { receiver.ProtectCode, receiver.ProtectSet });
+
+            // コピープロテクトの初期化 (P4002CopyProtectInit)
+            Assert.True(bc.SetCopyProtectPassword("0000", ProtectModes.OFF, ProtectModes.OFF, ProtectModes.OFF, ProtectModes.OFF, Worker()));
+            Assert.Equal(new object[] { "0000", 0, 0, 0 },
+                new object[] { device.Status.CopyProtectCode, (int)device.Status.ProtectWrite, (int)device.Status.ProtectRead, (int)device.Status.ProtectInitialize });
+
+            // 光カーテンの初期化: インターロックは初期値 (ブランキング同期) になる
+            Assert.True(bc.InitializeLightCurtain(Worker()));
+            Assert.Equal((byte)InterLockJoken.BlankingSync, receiver.InterLockJoken);
 
             // IF ユニットの初期化: 記憶データが消える
             Assert.True(bc.InitializeInterfaceUnit(Worker()));
