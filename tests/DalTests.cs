@@ -66,6 +66,23 @@ namespace SF4D.Tests
             return true;
         }
 
+        /// <summary>定周期処理を要求し、条件が満たされるまで待ってから止める</summary>
+        private static bool PollUntil(PeriodicProc.ProcType type, Func<bool> condition)
+        {
+            PeriodicProc proc = PeriodicProc.GetInstance();
+            proc.RequestProc(type);
+            try
+            {
+                return WaitFor(condition);
+            }
+            finally
+            {
+                proc.TerminateProc(type);
+                proc.ProcPause();
+                proc.ProcRestart();
+            }
+        }
+
         [Fact]
         public void Proc1_PollsStatusAndUnitsIntoLightCurtainMem()
         {
@@ -145,6 +162,50 @@ namespace SF4D.Tests
             Assert.True(LightCurtainMem.GetBeamCount(1, out axis));
             Assert.Equal(31, axis);
             Assert.False(LightCurtainMem.GetBeamCount(2, out axis));
+        }
+
+        [Fact]
+        public void OperationMonitor_PollingFillsTheLightStatesFromTheUnits()
+        {
+            device.SetUnits(1, 1);
+            Struct0x51 monitor = new Struct0x51 { OsddOutput = 1, MutingInputB = 1 };
+            monitor.Status[0].Nyukoryo = 0x1F;
+            monitor.Status[255].Gairanko = 2;
+            device.Monitor = monitor;
+            Assert.True(LightCurtainMem.UpdateStruct0x02());
+            Assert.True(LightCurtainMem.UpdateStruct0x03());
+
+            // P3001: 1CH 目を選び、0x51 を初期化してから運転モニタの定周期処理を始める
+            PeriodicProc.GetInstance().TargetCH = 0;
+            LightCurtainMem.ResetStruct0x51();
+            Assert.True(PollUntil(PeriodicProc.ProcType.OperationMonitor, () => LightCurtainMem.GetStruct0x51().OsddOutput == 1));
+
+            Struct0x51 read = LightCurtainMem.GetStruct0x51();
+            Assert.Equal((0x1F, 2, 1), (read.Status[0].Nyukoryo, read.Status[255].Gairanko, read.MutingInputB));
+        }
+
+        [Fact]
+        public void GetStruct0x0E_ReadsBothBlocksOfTheMutingTimingChart()
+        {
+            device.MutingTiming = new Struct0x0E { MuteAON2MuteBON = 1200, LCShako2LCNyuko = 3400, MuteBOff2LCNyuko2 = 5600 };
+
+            Struct0x0E read;
+            Assert.True(SendStructUtil.GetStruct0x0E(out read));
+
+            Assert.Equal((1200u, 3400u, 5600u), (read.MuteAON2MuteBON, read.LCShako2LCNyuko, read.MuteBOff2LCNyuko2));
+        }
+
+        [Fact]
+        public void IfModuleTest_SendsTheLampsAndPollsTheSwitches()
+        {
+            // P9004: テストモードで異常表示灯と書込み表示灯を点灯
+            Assert.True(SendStructUtil.SendStruct0x91(new Struct0x91 { TsushinUnitMode = 1, IzyouIndicatorLight = 1, WriteIndicatorLight = 1 }));
+            Assert.Equal((1, 1, 0, 1), (device.Control.TsushinUnitMode, device.Control.IzyouIndicatorLight, device.Control.DousaIndicatorLight, device.Control.WriteIndicatorLight));
+
+            // 読出しスイッチが押されているのをスイッチの定周期処理が読む
+            device.Panel = new Struct0x90 { PushButtonSWInput2 = 1 };
+            LightCurtainMem.ResetStruct0x90();
+            Assert.True(PollUntil(PeriodicProc.ProcType.SW, () => LightCurtainMem.GetStruct0x90().PushButtonSWInput2 == 1));
         }
 
         [Fact]

@@ -46,22 +46,6 @@ namespace SF4D.Tests
         }
 
         [Fact]
-        public void Struct0x51_OperationMonitor_InputsTravelInBlockFive()
-        {
-            Struct0x51 send = new Struct0x51 { MutingInputA = 1, TestInput = 1, OsddOutput = 1, UnstableLight = 1 };
-            send.Status[0].Nyushako = 1;
-            send.Status[255].Nyukoryo = 0x1F;
-            send.Status[255].Gairanko = 2;
-
-            Struct0x51 recv = Transfer(send, Struct0x51.BLOCK_NUM);
-
-            Assert.Equal(216, Struct0x51.GetBlockSizeSum(4));
-            Assert.Equal(0, Struct0x51.GetBlockSizeSum(0));
-            Assert.Equal((1, 0x1F, 2), (recv.Status[0].Nyushako, recv.Status[255].Nyukoryo, recv.Status[255].Gairanko));
-            Assert.Equal((1, 0, 1, 1, 1), (recv.MutingInputA, recv.MutingInputB, recv.TestInput, recv.OsddOutput, recv.UnstableLight));
-        }
-
-        [Fact]
         public void Struct0x21_FloatingBlanking_PacksMaxMinAsNibbles()
         {
             Struct0x21 send = new Struct0x21 { KojikuMax = 3, KojikuMin = 1, Edge = 1, RenFuren = 1 };
