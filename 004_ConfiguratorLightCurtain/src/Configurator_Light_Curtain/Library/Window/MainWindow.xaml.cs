@@ -344,6 +344,11 @@ namespace SF4D
         /// </summary>
         private void miMainSettingList_Click(object sender, RoutedEventArgs e)
         {
+            if (!HasCurrentData())
+            {
+                return;
+            }
+
             ShowSettingList(P4001SettingList.DisplayTypes.SingleList, P4001SettingList.DisplayContents.NowData,
                 P4001SettingList.ButtonModes.Close, false, ConstUtil.TStruct.ConStatus.FileDataDisplay);
         }
@@ -353,6 +358,11 @@ namespace SF4D
         /// </summary>
         private void miMainSave_Click(object sender, RoutedEventArgs e)
         {
+            if (!HasCurrentData())
+            {
+                return;
+            }
+
             SaveFileBC bc = new SaveFileBC(SaveFileBC.FileType.Slc);
 
             //最後に開いたﾌｧｲﾙのﾌｫﾙﾀﾞから選ぶ
@@ -399,6 +409,11 @@ namespace SF4D
         /// </summary>
         private void miMainLigthCurtainWrite_Click(object sender, RoutedEventArgs e)
         {
+            if (!HasCurrentData())
+            {
+                return;
+            }
+
             if (!LightCurtainMem.IsConnected())
             {
                 //Commの接続が無い時はエラーを返す
@@ -528,6 +543,11 @@ namespace SF4D
         /// </summary>
         private void miMainIfUnitWrite_Click(object sender, RoutedEventArgs e)
         {
+            if (!HasCurrentData())
+            {
+                return;
+            }
+
             //記憶が空や初期化直後のIFﾕﾆｯﾄにも書き込めるよう、応答しているかで判断する
             if (!LightCurtainMem.IsPolling)
             {
@@ -660,6 +680,20 @@ namespace SF4D
             list.ConStatus = conStatus;
             ShowDialog(list);
             return list.ResultValue;
+        }
+
+        /// <summary>
+        /// 編集中の設定にCHが無い (新規作成・読込み前) 場合はﾒｯｾｰｼﾞを表示します。
+        /// </summary>
+        /// <returns>設定がある場合はtrue</returns>
+        private bool HasCurrentData()
+        {
+            if (SettingDataXml.GetConfigInfo(SettingDataType.CurrentData).Settings.Count > 0)
+            {
+                return true;
+            }
+            MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00030, MessageBoxExButton.OK, MessageBoxExImage.Error);
+            return false;
         }
 
         /// <summary>
