@@ -291,6 +291,12 @@ namespace SF4D.Tests
             Assert.True(bc.InitializeLightCurtain(Worker()));
             Assert.Equal((byte)InterLockJoken.BlankingSync, receiver.InterLockJoken);
 
+            // 初期化後に読み直すと、補助出力は読んだケーブルの一覧にある (P2002 が選べる)
+            Assert.True(new ReadLightCurtainBC().GetLightCurtainAllData(SettingDataType.Light, Worker()));
+            CableInfo cable = SettingDataXml.GetCableInfo(SettingDataType.Light);
+            Assert.Contains(cable.CableSetting.ProjectorAuxOutputs, aux => aux.No == cable.ProjectorAuxId);
+            Assert.Contains(cable.CableSetting.ReceiverAuxOutputs, aux => aux.No == cable.ReceiverAuxId);
+
             // IF ユニットの初期化: 記憶データが消える
             Assert.True(bc.InitializeInterfaceUnit(Worker()));
             Assert.Equal(0, device.Status.MemoryData_ConStatus);

@@ -88,7 +88,7 @@ namespace SF4D.Tests
             Assert.Equal(CableSetting.OutputPolaritySet.Both, cable.Polarity);
             Assert.True(cable.Synchro == CableSetting.Side.Projector);
             Assert.Equal(2, cable.ProjectorAuxOutputs.Count);
-            Assert.Equal("Muting output", cable.ReceiverAuxOutputs.Find(aux => aux.No == 3).Name);
+            Assert.Equal("Muting output", cable.ReceiverAuxOutputs.Find(aux => aux.No == 2).Name);
             Assert.Contains(CableSettingXml.CableGroups, g => g.CableIds.Contains(1));
             Assert.Null(CableSettingXml.GetCableSettingOf(99));
         }

@@ -72,8 +72,6 @@ namespace Stubs
                 Settings = new Struct0x01
                 {
                     KishuCode = "SF4D00", KojikuSu = 15, PitchType = "F", Ver = "0100", ProtectCode = "0000", CableStatus = 1,
-                    // 補助出力はケーブル 1 の一覧にある 1
-                    TokoHojoSet = 1, JukoHojoSet = 1,
                 };
                 SetSerial(string.Format("{0}{1:D5}", side == 0 ? "T" : "J", ch + 1));
             }
