@@ -115,6 +115,11 @@ namespace SF4D.Tests
             Assert.Equal(MutingSetting.MutingModes.Up, mutingInfo.Settings[1].MutingMode);
             Assert.Contains(SettingDataXml.GetLampInfo(SettingDataType.Light).Settings[0].Receiver,
                 lamp => lamp.Color == (int)LampDetail.Colors.Green && lamp.Light == (int)LampDetail.Lights.Flashing && lamp.State == 4);
+
+            // 受光器より投光器の CH が多い場合、受光器のない CH は投光器から取得する
+            Connect(2, 1);
+            Assert.True(new ReadLightCurtainBC().GetLightCurtainAllData(SettingDataType.Light, Worker()));
+            Assert.Equal(25, SettingDataXml.GetConfigInfo(SettingDataType.Light).Settings[1].BeamCount);
         }
 
         [Fact]

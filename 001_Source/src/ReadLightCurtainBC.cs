@@ -526,6 +526,7 @@ namespace Bll
 
             for (int i = 0; i < chCount; i++)
             {
+                if (!recvDataList0x01[i].ContainsKey(sendTarget)) sendTarget = SendTarget.PRJ;
                 string series = string.Empty;
                 string special = string.Empty;
                 if (recvDataList0x01[i][sendTarget].KishuCode.Length >= 6)
