@@ -140,6 +140,7 @@ namespace Bll
             #endregion
 
             #region 使用したファイルリスト
+            usedFileList.Clear();
             for (int no = 1; no <= USED_MAXCOUNT; no++)
             {
                 // xmlから「使用したファイル名,使用したファイルまでのパス」の情報を取得
