@@ -122,7 +122,7 @@ namespace Solriro.Commands
             Array.Copy(wdCommand.newMacAddress, 0, wk, pos, 6);
             pos += 6;
 
-            Array.Copy(wdCommand.lotNumber, 0, wk, pos, 8);
+            Array.Copy(wdCommand.lotNumber, 0, wk, pos, Math.Min(wdCommand.lotNumber.Length, 8));
             pos += 8;
 
             Array.Resize<byte>(ref wk, pos);
