@@ -197,7 +197,7 @@ namespace Solriro.Commands
             int length = GetByteCount(str);
             Array.Resize<byte>(ref data, offset + length + 1);
             data[index++] = (byte)length;
-            GetBytes(str, 0, str.Length, data, index);
+            GetBytes(str, 0, str?.Length ?? 0, data, index);
             index += length;
 
             return index;
@@ -209,7 +209,7 @@ namespace Solriro.Commands
 
             int length = GetByteCount(str);
             Array.Resize<byte>(ref data, offset + length);
-            GetBytes(str, 0, str.Length, data, index);
+            GetBytes(str, 0, str?.Length ?? 0, data, index);
             index += length;
 
             return index;
