@@ -33,7 +33,7 @@ namespace Solriro.Devices
 				foreach(int code in this.deviceCode) {
 					checkNum += code;
 				}
-				if (Type == Types.Wd ||
+				if ((Type == Types.Wd && macAddress != null) ||
                    (Type == Types.Mock && checkNum == 0)) {
                     return macAddress.Replace("-","");
 				} else {
@@ -103,6 +103,8 @@ namespace Solriro.Devices
         }
 
 		public static bool operator == (DeviceId id1, DeviceId id2) {
+			if (ReferenceEquals(id1, null) || ReferenceEquals(id2, null))
+				return ReferenceEquals(id1, id2);
 			bool result = true;
 			// Type.Wdの場合deviceCodeが定義されないため
 			if (id1.wdCode == 0) {
@@ -118,7 +120,7 @@ namespace Solriro.Devices
 					result = false;
 				}
 			} else {
-				result = id1.macAddress.Equals(id2.macAddress);
+				result = id1.macAddress != null ? id1.macAddress.Equals(id2.macAddress) : id1.deviceCode.SequenceEqual(id2.deviceCode);
 			}
 			return result;
 		}
@@ -133,16 +135,21 @@ namespace Solriro.Devices
 					if (id1.deviceCode.GetValue(i) != id2.deviceCode.GetValue(i))
 						result = true;
 				}
-				result = !id1.deviceCode.SequenceEqual(id2.deviceCode);
+				result = !(id1 == id2);
 			} catch(Exception) {
-				result = true;
+				result = !(id1 == id2);
 			}
 
 			return result;
 		}
 
 		public override int GetHashCode() {
-			return deviceCode.GetHashCode();
+			if (wdCode != 0 && macAddress != null)
+				return macAddress.GetHashCode();
+			int hash = 17;
+			foreach (byte b in deviceCode)
+				hash = hash * 31 + b;
+			return hash;
 		}
 
 		public override bool Equals(object obj) {
