@@ -69,6 +69,10 @@ namespace SF4D.Tests
                 tcp.Close();
                 Assert.True(tcp.Open(dev));
                 tcp.Close();
+
+                // 切断後の送信は例外にせず、タイムアウトとして通知する
+                tcp.BlockSendCommand("RD 01");
+                Assert.Equal(TcpConnector.ResponseStatus.ReadTimeout, tcp.GetResponseStatus());
             }
             finally
             {

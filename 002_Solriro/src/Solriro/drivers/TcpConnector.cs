@@ -102,9 +102,20 @@ namespace Solriro.Drivers
             string cmd = (string)command;
             cmd += NewLine;
             responseStatus = ResponseStatus.Recieving;
-            networkStream.Write(Encoding.ASCII.GetBytes(cmd), 0, Encoding.ASCII.GetBytes(cmd).Length);
+            try
+            {
+                networkStream.Write(Encoding.ASCII.GetBytes(cmd), 0, Encoding.ASCII.GetBytes(cmd).Length);
 
-            networkStream.ReadTimeout = 1000;
+                networkStream.ReadTimeout = 1000;
+            }
+            catch (Exception)
+            {
+                responseStatus = ResponseStatus.ReadTimeout;
+                response = string.Empty;
+                // レスポンス変化を通知。
+                OnResponseReceivedEvent(EventArgs.Empty);
+                return;
+            }
 
             MemoryStream memoryStream = new MemoryStream();
 
@@ -127,6 +138,10 @@ namespace Solriro.Drivers
                 if (recievedLength == 0)
                 {
                     System.Console.WriteLine("サーバーが切断しました。");
+                    responseStatus = ResponseStatus.ReadTimeout;
+                    response = string.Empty;
+                    // レスポンス変化を通知。
+                    OnResponseReceivedEvent(EventArgs.Empty);
                     return;
                 }
                 memoryStream.Write(recieveBuff, 0, recievedLength);
