@@ -650,7 +650,7 @@ namespace SolveRex
 
             if (textbox != null)
             {
-                if (textbox.Text.Length < textbox.MaxLength || textbox.SelectionLength > 0)
+                if (textbox.MaxLength == 0 || textbox.Text.Length < textbox.MaxLength || textbox.SelectionLength > 0)
                 {
                     if (textbox.SelectionLength > 0)
                     {
