@@ -220,6 +220,13 @@ namespace SolveRex
                 {
                     var btn = CustomItems.FirstOrDefault(i => (string)i.Header == (string)button.Header);
                     SpeedButtonItems.Add(btn);
+                    if (btn != null)
+                    {
+                        btn.RemoveHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(SpeedMenuItem_MouseLeftButtonDown));
+                        btn.RemoveHandler(PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(SpeedMenuItem_MouseLeftButtonUp));
+                        btn.AddHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(SpeedMenuItem_MouseLeftButtonDown), true);
+                        btn.AddHandler(PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(SpeedMenuItem_MouseLeftButtonUp), true);
+                    }
                 }
                 else
                 {
