@@ -465,6 +465,7 @@ namespace SF4D.Pages
             //----------------------
             if (changefg)
             {
+                this.timer.Stop();
                 MessageBoxEx.Show(Common.Properties.Resources.MM3001_01_00050, MessageBoxExButton.OK, MessageBoxExImage.Warning);
                 ShowPage(PageFrom);
                 return;
