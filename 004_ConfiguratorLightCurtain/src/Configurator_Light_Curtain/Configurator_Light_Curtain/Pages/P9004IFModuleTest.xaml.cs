@@ -1063,7 +1063,10 @@ namespace SF4D.Pages {
                 // 構造体0x02の取得
                 Struct0x02 struct0x02;
                 if (!SendStructUtil.GetStruct0x02(out struct0x02)) {
-                    MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00020, MessageBoxExButton.OK, MessageBoxExImage.Error);
+                    Application.Current.Dispatcher.Invoke((Action)(() => {
+                        MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00020, MessageBoxExButton.OK, MessageBoxExImage.Error);
+                        ChangeMode(TestModeTypes.NG);
+                    }));
                     return;
                 }
 
@@ -1227,6 +1230,7 @@ namespace SF4D.Pages {
         /// </summary>
         private void SWPollingTimer_Tick (object sender, EventArgs e) {
             if(!LightCurtainMem.IsPolling) {
+                EndSWTimer();
                 MessageBoxEx.Show(Common.Properties.Resources.MM0000_04_00020, MessageBoxExButton.OK, MessageBoxExImage.Error);
                 ChangeMode(TestModeTypes.NG);
             }
