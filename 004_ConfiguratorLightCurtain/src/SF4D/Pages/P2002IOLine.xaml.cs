@@ -89,7 +89,7 @@ namespace SF4D.Pages
                 return info;
             }
             info.CableId = selectedCable.No;
-            if (cmbProjectorAuxiliaryInput.Items.Count > 0)
+            if (cmbProjectorAuxiliaryInput.SelectedItem != null)
             {
                 info.ProjectorAuxId = ((AuxOutput)cmbProjectorAuxiliaryInput.SelectedItem).No;
             }
@@ -98,7 +98,7 @@ namespace SF4D.Pages
                 info.ProjectorAuxId = 0;
             }
 
-            if (cmbReceiverAuxiliaryInput.Items.Count > 0)
+            if (cmbReceiverAuxiliaryInput.SelectedItem != null)
             {
                 info.ReceiverAuxId = ((AuxOutput)cmbReceiverAuxiliaryInput.SelectedItem).No;
             }
