@@ -261,7 +261,7 @@ namespace SF4D.Pages
             });
 
             // 投光制御数
-            for (int function = (int)START_FUNCTION_NO_TOKO; function < MAX_FUNCTION_COUNT_TOKO; function++)
+            for (int function = (int)START_FUNCTION_NO_TOKO; function < START_FUNCTION_NO_TOKO + MAX_FUNCTION_COUNT_TOKO; function++)
             {
                 // ITEM基板の実装有無に従う
                 if (cableData.ProjectorWireSettings[function].FunctionVisible == true)
@@ -290,7 +290,7 @@ namespace SF4D.Pages
             }
 
             // 受光制御数
-            for (int function = (int)START_FUNCTION_NO_JUKO; function < MAX_FUNCTION_COUNT_JUKO; function++)
+            for (int function = (int)START_FUNCTION_NO_JUKO; function < START_FUNCTION_NO_JUKO + MAX_FUNCTION_COUNT_JUKO; function++)
             {
                 // ITEM基板の実装有無に従う
                 if (cableData.ReceiverWireSettings[function].FunctionVisible == true)
@@ -298,9 +298,9 @@ namespace SF4D.Pages
                     SettingDataList.Add(new SettingListCommonData()
                     {
                         SmallCategory = string.Format(GetContentName((int)ConstUtil.TStruct.PatternSmallCategory.Cable,
-                                                                      "ProjectorGridFunctionCode"),
+                                                                      "ReceiverGridFunctionCode"),
                                                       (function - START_FUNCTION_NO_JUKO + 1)),
-                        SettingValue = ValueFormat(cableData.ProjectorWireSettings[function].FunctionName, out normalItemFlag,
+                        SettingValue = ValueFormat(cableData.ReceiverWireSettings[function].FunctionName, out normalItemFlag,
                                                    ConstUtil.TStruct.ConStatus.FirmUpdata),
                         SettingValueAvailable = normalItemFlag,
                     });
@@ -1235,7 +1235,7 @@ namespace SF4D.Pages
             });
 
             // ITEM基板の実装有無に従う
-            for (int functionTOKO = START_FUNCTION_NO_TOKO; functionTOKO < MAX_FUNCTION_COUNT_TOKO; functionTOKO++)
+            for (int functionTOKO = START_FUNCTION_NO_TOKO; functionTOKO < START_FUNCTION_NO_TOKO + MAX_FUNCTION_COUNT_TOKO; functionTOKO++)
             {
                 val1 = OldCableData.ProjectorWireSettings[functionTOKO].FunctionName;
                 val2 = CableData.ProjectorWireSettings[functionTOKO].FunctionName;
@@ -1255,13 +1255,13 @@ namespace SF4D.Pages
                 });
             }
 
-            for (int functionJUKO = START_FUNCTION_NO_JUKO; functionJUKO < MAX_FUNCTION_COUNT_JUKO; functionJUKO++)
+            for (int functionJUKO = START_FUNCTION_NO_JUKO; functionJUKO < START_FUNCTION_NO_JUKO + MAX_FUNCTION_COUNT_JUKO; functionJUKO++)
             {
                 val1 = OldCableData.ReceiverWireSettings[functionJUKO].FunctionName;
                 val2 = CableData.ReceiverWireSettings[functionJUKO].FunctionName;
 
                 amendFlag = false;
-                if ((MAX_FUNCTION_COUNT_JUKO - 1) == functionJUKO)
+                if ((START_FUNCTION_NO_JUKO + MAX_FUNCTION_COUNT_JUKO - 1) == functionJUKO)
                 {
                     amendFlag = true;
                 }
