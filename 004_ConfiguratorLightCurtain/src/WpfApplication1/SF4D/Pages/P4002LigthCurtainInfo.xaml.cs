@@ -2197,9 +2197,9 @@ namespace SF4D.Pages
 
 					// 詳細 50バイトで改行する
 					string strContent = item.Content;
-					for (int i = 0; i < Common.Util.StringUtil.GetByteCount(item.Content); i++)
+					for (int i = 0; i < strContent.Length; i++)
 					{
-						int index = item.Content.IndexOf("\r\n", i);
+						int index = strContent.IndexOf("\r\n", i);
 
 						if (index > 0)
 						{
