@@ -1008,7 +1008,7 @@ namespace Controls.UserControls
 
             foreach (var stock in this.lstBar)
             {
-                if ((barData.Start >= stock.Start) && (barData.Start <= stock.End))
+                if ((barData.Start <= stock.End) && (barData.End >= stock.Start))
                 {
                     return;
                 }
