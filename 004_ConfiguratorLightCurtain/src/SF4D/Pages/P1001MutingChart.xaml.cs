@@ -20,7 +20,7 @@ using Dal;
 namespace SF4D.Pages
 {
     /// <summary>
-    /// 動作解析 P1001_MutingChart.xaml の相互作用ロジック
+    /// 動作解析 P1001MutingChart.xaml の相互作用ロジック
     /// </summary>
     public partial class P1001MutingChart : Page, IPage
     {
