@@ -631,7 +631,7 @@ namespace Bll
                     lampInfo.Settings[i].Projector.Clear();
 
                     // 赤点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1RedLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1RedLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Red;
@@ -641,7 +641,7 @@ namespace Bll
                     }
 
                     // 赤点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1RedFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1RedFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Red;
@@ -651,7 +651,7 @@ namespace Bll
                     }
 
                     // 青点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1BlueLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1BlueLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Blue;
@@ -661,7 +661,7 @@ namespace Bll
                     }
 
                     // 青点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1BlueFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1BlueFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Blue;
@@ -671,7 +671,7 @@ namespace Bll
                     }
 
                     // 緑点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1GreenLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1GreenLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Green;
@@ -681,7 +681,7 @@ namespace Bll
                     }
 
                     // 緑点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1GreenFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1GreenFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Green;
@@ -691,7 +691,7 @@ namespace Bll
                     }
 
                     // 紫点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1PurpleLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1PurpleLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Purple;
@@ -701,7 +701,7 @@ namespace Bll
                     }
 
                     // 紫点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1PurpleFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1PurpleFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Purple;
@@ -711,7 +711,7 @@ namespace Bll
                     }
 
                     // 水色点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1AquaLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1AquaLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Aqua;
@@ -721,7 +721,7 @@ namespace Bll
                     }
 
                     // 水色点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1AquaFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1AquaFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Aqua;
@@ -731,7 +731,7 @@ namespace Bll
                     }
 
                     // 黄点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1YellowLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1YellowLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Yellow;
@@ -741,7 +741,7 @@ namespace Bll
                     }
 
                     // 黄点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1YellowFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1YellowFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Yellow;
@@ -751,7 +751,7 @@ namespace Bll
                     }
 
                     // 白点灯
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1WhiteLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1WhiteLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.White;
@@ -761,7 +761,7 @@ namespace Bll
                     }
 
                     // 白点滅
-                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1WhiteFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.PRJ].Hyojito1WhiteFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.White;
@@ -780,7 +780,7 @@ namespace Bll
                     lampInfo.Settings[i].Receiver.Clear();
 
                     // 赤点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1RedLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1RedLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Red;
@@ -790,7 +790,7 @@ namespace Bll
                     }
 
                     // 赤点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1RedFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1RedFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Red;
@@ -800,7 +800,7 @@ namespace Bll
                     }
 
                     // 青点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1BlueLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1BlueLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Blue;
@@ -810,7 +810,7 @@ namespace Bll
                     }
 
                     // 青点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1BlueFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1BlueFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Blue;
@@ -820,7 +820,7 @@ namespace Bll
                     }
 
                     // 緑点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1GreenLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1GreenLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Green;
@@ -830,7 +830,7 @@ namespace Bll
                     }
 
                     // 緑点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1GreenFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1GreenFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Green;
@@ -840,7 +840,7 @@ namespace Bll
                     }
 
                     // 紫点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1PurpleLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1PurpleLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Purple;
@@ -850,7 +850,7 @@ namespace Bll
                     }
 
                     // 紫点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1PurpleFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1PurpleFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Purple;
@@ -860,7 +860,7 @@ namespace Bll
                     }
 
                     // 水色点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1AquaLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1AquaLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Aqua;
@@ -870,7 +870,7 @@ namespace Bll
                     }
 
                     // 水色点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1AquaFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1AquaFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Aqua;
@@ -880,7 +880,7 @@ namespace Bll
                     }
 
                     // 黄点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1YellowLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1YellowLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Yellow;
@@ -890,7 +890,7 @@ namespace Bll
                     }
 
                     // 黄点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1YellowFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1YellowFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.Yellow;
@@ -900,7 +900,7 @@ namespace Bll
                     }
 
                     // 白点灯
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1WhiteLighting != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1WhiteLighting != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.White;
@@ -910,7 +910,7 @@ namespace Bll
                     }
 
                     // 白点滅
-                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1WhiteFlashing != (byte)0)
+                    if (recvDataList0x01[i][SendTarget.RCV].Hyojito1WhiteFlashing != 0)
                     {
                         LampDetail detail = new LampDetail();
                         detail.Color = (int)LampDetail.Colors.White;

@@ -261,7 +261,7 @@ namespace SF4D.Pages
             });
 
             // 投光制御数
-            for (int function = (int)START_FUNCTION_NO_TOKO; function < START_FUNCTION_NO_TOKO + MAX_FUNCTION_COUNT_TOKO; function++)
+            for (int function = START_FUNCTION_NO_TOKO; function < START_FUNCTION_NO_TOKO + MAX_FUNCTION_COUNT_TOKO; function++)
             {
                 // ITEM基板の実装有無に従う
                 if (cableData.ProjectorWireSettings[function].FunctionVisible == true)
@@ -290,7 +290,7 @@ namespace SF4D.Pages
             }
 
             // 受光制御数
-            for (int function = (int)START_FUNCTION_NO_JUKO; function < START_FUNCTION_NO_JUKO + MAX_FUNCTION_COUNT_JUKO; function++)
+            for (int function = START_FUNCTION_NO_JUKO; function < START_FUNCTION_NO_JUKO + MAX_FUNCTION_COUNT_JUKO; function++)
             {
                 // ITEM基板の実装有無に従う
                 if (cableData.ReceiverWireSettings[function].FunctionVisible == true)
