@@ -49,8 +49,11 @@ namespace SF4D.Tests
                         {
                             line.Append((char)b);
                         }
-                        byte[] reply = Encoding.ASCII.GetBytes("OK " + line + "\r");
+                        // 応答は2つのセグメントに分かれて届く
+                        byte[] reply = Encoding.ASCII.GetBytes("OK " + line);
                         s.Write(reply, 0, reply.Length);
+                        Task.Delay(200).Wait();
+                        s.Write(Encoding.ASCII.GetBytes("\r"), 0, 1);
                         return line.ToString();
                     }
                 });

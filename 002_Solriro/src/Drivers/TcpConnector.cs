@@ -145,7 +145,8 @@ namespace Solriro.Drivers
                     return;
                 }
                 memoryStream.Write(recieveBuff, 0, recievedLength);
-            } while (networkStream.DataAvailable);
+                // 改行を受け取るまでは応答の途中
+            } while (networkStream.DataAvailable || !Encoding.ASCII.GetString(memoryStream.ToArray()).Contains(NewLine));
 
             response = Encoding.ASCII.GetString(memoryStream.ToArray());
 
