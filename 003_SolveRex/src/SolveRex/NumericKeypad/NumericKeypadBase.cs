@@ -273,11 +273,11 @@ namespace SolveRex
             }
         }
 
-        public CustomPopupPlacement[] CustomPopupPlacementCallback
+        public CustomPopupPlacementCallback CustomPopupPlacementCallback
         {
             get
             {
-                return (CustomPopupPlacement[]) GetValue(CustomPopupPlacementCallbackProperty);
+                return (CustomPopupPlacementCallback) GetValue(CustomPopupPlacementCallbackProperty);
             }
             set
             {
