@@ -3170,6 +3170,29 @@ namespace SF4D.Pages
 
             rtnData = rtnData + "\r\n";
 
+            // 一覧表示時は検証結果 (現在設定と機器の値) を出力
+            if (this.DisplayType != DisplayTypes.SingleList)
+            {
+                foreach (VerifyListCommonData verifyData in VerifyListData)
+                {
+                    rtnData = rtnData + verifyData.SmallCategory;
+                    if (!string.IsNullOrEmpty(verifyData.SettingValue) || !string.IsNullOrEmpty(verifyData.VerifyValue))
+                    {
+                        rtnData = rtnData + ": [" + verifyData.SettingValue + "] [" + verifyData.VerifyValue + "]";
+                    }
+                    rtnData = rtnData + "\r\n";
+                    if (verifyData.BorderFlag == true)
+                    {
+                        for (int il = (0 * differencesPoints); il < (65 * differencesPoints); il++)
+                        {
+                            rtnData = rtnData + "-";
+                        }
+                        rtnData = rtnData + "\r\n";
+                    }
+                }
+                return rtnData;
+            }
+
             // DeepCopy
             ObservableCollection<SettingListCommonData> tmpDataList =
                 XmlUtil.DeepCopy<ObservableCollection<SettingListCommonData>>(SettingDataList);
